@@ -1,0 +1,31 @@
+#region
+
+using System.Text;
+using System.Xml;
+
+#endregion
+
+namespace BackendLibrary.Backend.EngineFolder.Network.RequestGenerators
+{
+    /// <summary>
+    /// Sends the selected city id as an attribute of the request element.
+    /// </summary>
+    public class ChangeCityRequest : Request
+    {
+        public static string Generate()
+        {
+            var sb = new StringBuilder();
+
+            using (XmlWriter writer = XmlWriter.Create(sb))
+            {
+                StartRequest(writer, "change-city");
+                // Attributes must be written before any child content, so this has to follow
+                // StartRequest directly.
+                writer.WriteAttributeString("chosen-city-id", Engine.Model.SelectedCityId.ToString());
+                writer.WriteEndElement();
+                writer.Close();
+            }
+            return sb.ToString().Replace("utf-16", "utf-8");
+        }
+    }
+}

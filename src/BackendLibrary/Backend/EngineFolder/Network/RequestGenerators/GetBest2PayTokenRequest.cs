@@ -1,0 +1,27 @@
+#region
+
+using System.Text;
+using System.Xml;
+
+#endregion
+
+namespace BackendLibrary.Backend.EngineFolder.Network.RequestGenerators
+{
+    /// <summary>
+    /// The request carries only the header attributes written by StartRequest.
+    /// </summary>
+    public class GetBest2PayTokenRequest : Request
+    {
+        public static string Generate()
+        {
+            var sb = new StringBuilder();
+
+            using (XmlWriter writer = XmlWriter.Create(sb))
+            {
+                StartRequest(writer, "get-best2pay-token");
+                writer.Close();
+            }
+            return sb.ToString().Replace("utf-16", "utf-8");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BackendLibrary.Backend.EngineFolder.Network.Responses
+{
+    /// <summary>
+    /// Base class for parsed server replies.
+    /// </summary>
+    public abstract class Response
+    {
+        public string ProtocolVersion { get; set; }
+    }
+}

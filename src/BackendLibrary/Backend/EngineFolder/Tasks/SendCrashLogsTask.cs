@@ -1,0 +1,93 @@
+using System;
+using BackendLibrary.Backend.EngineFolder.Storage;
+using BackendLibrary.Backend.Exceptions;
+using BackendLibrary.Backend.Logger;
+using BackendLibrary.Backend.EngineFolder.Network;
+using BackendLibrary.Backend.EngineFolder.Network.RequestGenerators;
+using BackendLibrary.Backend.EngineFolder.Network.Responses;
+
+namespace BackendLibrary.Backend.EngineFolder.Tasks
+{
+    /// <summary>
+    /// Sends the stored crash log to the server and deletes it once sent.
+    /// </summary>
+    public class SendCrashLogsTask : Task
+    {
+        public override void Execute()
+        {
+            long takStartTime = EngineUtils.CurrentTimestampMilis;
+            LpLogger.TaskWasStarted(ToString(), takStartTime);
+            try
+            {
+                LpCrashLog crashLogs = LogsCache.LoadCrashLogs();
+                if (crashLogs == null)
+                {
+                    LpLogger.LOG_I("No crash logs were found.");
+                }
+                else
+                {
+                    SendCrashLogs(crashLogs);
+                }
+
+                long taskEndTime = EngineUtils.CurrentTimestampMilis;
+                LpLogger.TaskWasCompleted(ToString(), taskEndTime,
+                    taskEndTime - takStartTime);
+            }
+            catch (Exception exception)
+            {
+                throw new LpOptionalTaskFailedException("Cant send logs", exception);
+            }
+        }
+
+        /// <summary>
+        /// Static so it can run outside the task queue; it never throws, since failures are saved
+        /// back as a new crash log.
+        /// </summary>
+        public static void SendCrashLogs(LpCrashLog lpCrashLog)
+        {
+            // Falls back to the model's current clientId when the log was stored without one.
+            string clientId = !string.IsNullOrEmpty(lpCrashLog.ClientId) ? lpCrashLog.ClientId : Engine.Model.ClientId;
+            try
+            {
+                var exceptionArgs = "";
+                if (lpCrashLog.Message.Contains("EXCEPTION ARGS: "))
+                {
+                    var str = lpCrashLog.Message;
+                    // Cuts everything up to and including the marker, e.g. "EXCEPTION ARGS: Foo:
+                    // bar" leaves "Foo: bar".
+                    str = str.Remove(0, str.IndexOf("EXCEPTION ARGS: ", StringComparison.Ordinal) + "EXCEPTION ARGS: ".Length);
+                    // Keeps the text before the first colon, "Foo" in that example, for the tag.
+                    exceptionArgs = str.Split(':')[0];
+                }
+                var tag = LogRequest.GenerateSingleLogTag("error", "unhandled exception (" + exceptionArgs + ")", lpCrashLog.Message);
+
+                var requestBody = LogRequest.GenerateCrashLogs(clientId, tag);
+                if (requestBody == null)
+                {
+                    LpLogger.LOG_E("Can't send crash logs because generating request is null");
+                    return;
+                }
+
+                // This is not awaited, so the check below tests the pending request, not its
+                // reply.
+                var response = ServerRequester.SendPostRequest(requestBody);
+                if (response != null)
+                {
+                    LogsCache.DeleteCrashLogs();
+                    LpLogger.LOG_I("Crash logs were sent successfully");
+                }
+                else
+                {
+                    LpLogger.LOG_E("Response for crashLogs is null");
+                }
+            }
+            catch (Exception exception)
+            {
+                // The stored log is overwritten with a new entry holding this error.
+                LogsCache.SaveCrashLogs(new LpCrashLog(clientId, "Cant send crash logs now" + exception));
+            }
+        }
+
+        public override string ToString() { return "SendCrashLogsTask"; }
+    }
+}

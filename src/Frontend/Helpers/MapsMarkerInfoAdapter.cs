@@ -1,0 +1,35 @@
+using Android.Gms.Maps;
+using Android.Gms.Maps.Model;
+using Android.Views;
+using Android.Widget;
+using Frontend;
+
+namespace Frontend.Helpers
+{
+    /// <summary>
+    /// Supplies only the inner contents of the marker popup; returning null from GetInfoWindow
+    /// keeps the default frame.
+    /// </summary>
+    class MapsMarkerInfoAdapter : GoogleMap.IInfoWindowAdapter
+    {
+        public void Dispose()
+        {
+        }
+
+        public System.IntPtr Handle { get; private set; }
+
+        public View GetInfoContents(Marker p0)
+        {
+            LayoutInflater inflater = (LayoutInflater)SyvoTia.Context.GetSystemService(Android.Content.Context.LayoutInflaterService);
+            View customInfoWindow = inflater.Inflate(Resource.Layout.info_view_marker, null);
+            // The label shows the marker's Id; null becomes an empty string.
+            customInfoWindow.FindViewById<TextView>(Resource.Id.map_info_label).Text = p0.Id ?? "";
+            return customInfoWindow;
+        }
+
+        public View GetInfoWindow(Marker p0)
+        {
+            return null;
+        }
+    }
+}
