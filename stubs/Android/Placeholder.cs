@@ -1,0 +1,2 @@
+// Stand-in for the Android host: placeholder until the stand-in types land.
+namespace Android { }
