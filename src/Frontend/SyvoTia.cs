@@ -42,6 +42,7 @@ using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using DialogFragment = Android.Support.V4.App.DialogFragment;
 using Environment = System.Environment;
 using Message = Android.OS.Message;
+using QRCodeGenerator = BackendLibrary.Backend.Utils.OldQRCodeGenerator;
 using Runtime = Java.Lang.Runtime;
 using Uri = Android.Net.Uri;
 using i18N = BackendLibrary.Utils.i18n;
@@ -693,9 +694,9 @@ namespace Frontend
             intent.PutExtra("OUTLET_NAME", outlet.Name);
             intent.PutExtra("OUTLET_ADRESS", outlet.Address);
             intent.PutStringArrayListExtra("OUTLET_METRO_STATIONS", outlet.MetroStations);
-            // Each phone is sent as "call|show", with the number to dial and the text to display
+            // Each phone is sent as "show|call", with the text to display and the number to dial
             // joined by a vertical bar. The receiving screen has to split on "|".
-            intent.PutStringArrayListExtra("OUTLET_PHONES", outlet.Phones.Select(phone => phone.PhoneToCall + "|" + phone.PhoneToShow).ToList());
+            intent.PutStringArrayListExtra("OUTLET_PHONES", outlet.Phones.Select(phone => phone.PhoneToShow + "|" + phone.PhoneToCall).ToList());
             intent.PutExtra("OUTLET_OPENING_HOURS", outlet.OpeningHours);
             intent.PutExtra("CARD_ID", posOnMap.Id);
             Context.StartActivity(intent);

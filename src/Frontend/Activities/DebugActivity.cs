@@ -2,8 +2,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
-using Frontend.Exceptions.Messages;
-using Frontend.Helpers.DataAccess.Fields;
 using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.ModelFolder.Bonus.Discount;

@@ -11,7 +11,6 @@ using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Questions;
 using Frontend.Fragments;
 using Frontend.Helpers;
-using com.syvetor.partner.norvotec;
 using BackendLibrary.Backend.Logger;
 using Android.Views;
 using Android.Widget;

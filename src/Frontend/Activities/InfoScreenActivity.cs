@@ -8,7 +8,6 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
-using Frontend.Exceptions.Messages;
 using BackendLibrary;
 using BackendLibrary.UiAbstraction;
 using BackendLibrary.UiAbstraction.InfoScreen;

@@ -12,7 +12,7 @@ using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using BackendLibrary.Utils.i18n;
-using Frontend.Helpers.Consts;
+using static Frontend.Helpers.Consts;
 
 namespace Frontend.Activities
 {
@@ -22,6 +22,8 @@ namespace Frontend.Activities
     [Activity(Theme = "@style/Theme.LP", LaunchMode = Android.Content.PM.LaunchMode.SingleTask, ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class ShowCouponActivity : BaseActivity
     {
+        public const int PresentType = 1, OfferType = 2, PayWithPointsType = 3, PayBySmsType = 4;
+
         private Card _card;
         private int _cardId;
         private ViewGroup _topNavigation;

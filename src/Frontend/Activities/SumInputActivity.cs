@@ -39,7 +39,7 @@ namespace Frontend.Activities
             var view = inflater.Inflate(Resource.Layout.SumInputView, (ViewGroup)FindViewById(Resource.Id.list_main));
             SetContentView(view); 
             FindViewById<TextView>(Resource.Id.SumInput_Activity_HeaderText).Text = _headerText;
-            _inputSumString = (TextView)FindViewById(Resource.Id.input_sum_string);
+            _inputSumString = (TextView)FindViewById(Resource.Id.text_sum);
             new KeypadAdapter(view, _showDot);
 
             // Passes the text as typed; parsing and checking the sum are left to the backend.

@@ -32,6 +32,15 @@ namespace Frontend.Activities
     [Activity(Theme = "@style/Theme.LP", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class ValidationScreenActivity : BaseActivity
     {
+        public enum ValidationType
+        {
+            BonusCard = Consts.ValidationCardType.BONUS_CARD,
+            DiscountCard = Consts.ValidationCardType.DISCOUNT_CARD,
+            Present = Consts.ValidationCardType.PRESENT,
+            PayWithPointsCard = Consts.ValidationCardType.PAY_WITH_POINTS,
+            ShowQRCodeCard = Consts.ValidationCardType.SHOW_QR_CODE_CARD
+        }
+
         private TextView _titleUnderQrText;
         private TextView _mainUnderQrText;
         private ViewGroup _main;

@@ -23,6 +23,20 @@ namespace Frontend.Fragments
     /// </summary>
     public class HintDialogFragment : Android.Support.V4.App.DialogFragment
     {
+        /// <summary>
+        /// Each equals the HintType the fragment switches on; the IxteNix hint has no HintType.
+        /// </summary>
+        public enum HintTypes
+        {
+            HINT_MAIN_SCREEN_YOUR_CARD = (int)HintType.MainScreenBonusCard,
+            HINT_MAIN_SCREEN_PRESENTS = (int)HintType.MainScreenFirstPresent,
+            HINT_SUM_INPUT_CARD_VALIDATION = (int)HintType.SumScreenHowToUseBonusCard,
+            HINT_MAIN_SCREEN_YOUR_MARKERS = (int)HintType.MainScreenDoNotForgetBonusCard,
+            HINT_PRESENT_NOT_ENOUGH_POINTS = (int)HintType.PresentScreenPoints,
+            HINT_PRESENT_ENOUGH_POINTS = (int)HintType.PresentScreenHowToGetPresent,
+            HINT_IXTENIX_MAIN_SCREEN = Helpers.Consts.DialogIds.HINT_BURGER_KING_MAIN_SCREEN
+        }
+
         private Bundle _hintViewBundle;
         private int _type;
 
@@ -92,11 +106,11 @@ namespace Frontend.Fragments
             buttonNext.Text = I18N.NEXT;
 
             //calculate height and margins
-            var deviceHeight = ZennoNor.Instance.PlatformConfiguration.GetScreenWidthPx();
+            var deviceHeight = LpBackend.Instance.PlatformConfiguration.GetScreenWidthPx();
             var marginPercent = 0.25;
             var marginPixels = (int) (marginPercent*deviceHeight);
             var navBarHeight = Resources.GetDimensionPixelSize(Resource.Dimension.navbar_height_android);
-            var sectionHeaderHeight = ZennoNor.Instance.PlatformConfiguration.GetParentSectionHeaderImageSize().Height;
+            var sectionHeaderHeight = LpBackend.Instance.PlatformConfiguration.GetParentSectionHeaderImageSize().Height;
 
             // Three separate tap targets all dismiss the hint. Any of them leads to OnDismiss and
             // its backend report.
@@ -702,22 +716,22 @@ namespace Frontend.Fragments
             switch (_type)
             {
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.MainScreenBonusCard:
-                    ZennoNor.Instance.OnClickNextButtonOnBonusCardHintOnMainScreen();
+                    LpBackend.Instance.OnClickNextButtonOnBonusCardHintOnMainScreen();
                     break;
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.MainScreenFirstPresent:
-                    ZennoNor.Instance.OnClickNextButtonOnFirstPresentHintOnMainScreen();
+                    LpBackend.Instance.OnClickNextButtonOnFirstPresentHintOnMainScreen();
                     break;
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.SumScreenHowToUseBonusCard:
-                    ZennoNor.Instance.OnClickNextButtonOnValidateBonusCardHint();
+                    LpBackend.Instance.OnClickNextButtonOnValidateBonusCardHint();
                     break;
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.MainScreenDoNotForgetBonusCard:
-                    ZennoNor.Instance.OnClickNextButtonOnExitPresentValidationHint();
+                    LpBackend.Instance.OnClickNextButtonOnExitPresentValidationHint();
                     break;
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.PresentScreenPoints:
-                    ZennoNor.Instance.OnClickNextButtonOnPointsHintOnPresentScreen(_hintViewBundle.GetInt("HINT_PRESENT_ID"));
+                    LpBackend.Instance.OnClickNextButtonOnPointsHintOnPresentScreen(_hintViewBundle.GetInt("HINT_PRESENT_ID"));
                     break;
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.PresentScreenHowToGetPresent:
-                    ZennoNor.Instance.OnClickNextButtonOnGetPresentHintOnPresentScreen(_hintViewBundle.GetInt("HINT_PRESENT_ID"));
+                    LpBackend.Instance.OnClickNextButtonOnGetPresentHintOnPresentScreen(_hintViewBundle.GetInt("HINT_PRESENT_ID"));
                     break;
             }
         }

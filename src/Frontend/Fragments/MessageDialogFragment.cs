@@ -18,6 +18,7 @@ using BackendLibrary.SocialNetworks.Twitter;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Utils.i18n;
 using BackendLibrary.Backend.Config;
+using Message = BackendLibrary.Backend.Utils.Messages.Message;
 
 namespace Frontend.Fragments
 {
@@ -44,6 +45,18 @@ namespace Frontend.Fragments
 		private long _messageId;
 
 		private String getSelectorAnswer;
+
+		/// <summary>
+		/// The posted dialogs equal the share ids the dialog checks, so their message id is a card id.
+		/// </summary>
+		public enum HintTypes
+		{
+			InviteFriendFacebookPosted = DialogIdButton.ID_SHARE_BUTTON,
+			InviteFriendVkontaktePosted = DialogIdButton.ID_SHARE_BUTTON_VK,
+			InviteFriendOdnoklassnikiPosted = DialogIdButton.ID_SHARE_BUTTON_OK,
+			InviteFriendTwitterPosted = DialogIdButton.ID_SHARE_BUTTON_TWITTER,
+			PhoneDonationMessage = Helpers.Consts.NewDialogIds.SMS_DONATION_MESSAGE
+		}
 
 		public MessageDialogFragment ()
 		{

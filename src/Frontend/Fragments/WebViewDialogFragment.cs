@@ -16,7 +16,7 @@ using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.Logger;
 using BackendLibrary.SocialNetworks;
 using BackendLibrary.SocialNetworks.Odnoklassniki;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary.SocialNetworks.Twitter;
 using BackendLibrary.SocialNetworks.Facebook;
 using BackendLibrary.SocialNetworks.Vkontakte;

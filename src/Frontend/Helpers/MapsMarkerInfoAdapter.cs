@@ -22,8 +22,8 @@ namespace Frontend.Helpers
         {
             LayoutInflater inflater = (LayoutInflater)SyvoTia.Context.GetSystemService(Android.Content.Context.LayoutInflaterService);
             View customInfoWindow = inflater.Inflate(Resource.Layout.info_view_marker, null);
-            // The label shows the marker's Id; null becomes an empty string.
-            customInfoWindow.FindViewById<TextView>(Resource.Id.map_info_label).Text = p0.Id ?? "";
+            // The label shows the marker's title; null becomes an empty string.
+            customInfoWindow.FindViewById<TextView>(Resource.Id.map_info_label).Text = p0.Title ?? "";
             return customInfoWindow;
         }
 

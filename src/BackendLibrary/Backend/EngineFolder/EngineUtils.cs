@@ -121,7 +121,8 @@ namespace BackendLibrary.Backend.EngineFolder
                 // логируем
                 Engine.Analytics.SCREEN_OPENED(ApplicationScreenType.MainScreen);
                 // Queued messages are only tried after the main screen is shown, not on the
-                // confirmation or personal info paths.
+                // confirmation or personal info paths; they wait while a hint is up.
+                LpBackend.Instance.ShowMainScreenHints();
                 Engine.MessageCenter.TryToShowNextMessage();
             }
         }

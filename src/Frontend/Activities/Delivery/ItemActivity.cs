@@ -4,25 +4,18 @@ using Android.Content.PM;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.PE.LP2.Frontend.Helpers.Adapters.EvilVibrator;
-using Android.PE.LP2.Frontend.Helpers.Adapters.WorkaroundsForBuggyAndroids;
-using Android.PE.LP2.Frontend.Helpers.CustomViews.Buttons;
-using Android.PE.LP2.Frontend.Helpers.Utils;
 using Android.Text;
 using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using Frontend.Helpers;
-using Frontend.Helpers.Consts;
-using Frontend.Helpers.Functions;
+using static Frontend.Helpers.Consts;
 using Java.Net;
 using BackendLibrary;
 using BackendLibrary.Backend;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.ModelFolder.DeliveryMenu;
 using BackendLibrary.Utils.i18n;
-using Logging;
-using PlacesWidget_MobileAndroid;
 using UtilsLibrary;
 using View = Android.Views.View;
 
@@ -124,12 +117,12 @@ namespace Frontend.Activities.Delivery {
             _amount.Text = _menuItem.OrderCount.ToString();
         }
 
-        public void ShowDeliveryAddToCartControl() {
+        public override void ShowDeliveryAddToCartControl() {
             _itemsAddToChartContainer.Visibility = ViewStates.Visible;
             _itemsControlContainer.Visibility = ViewStates.Gone;
         }
 
-        public void ShowDeliveryAddRemoveControl() {
+        public override void ShowDeliveryAddRemoveControl() {
             _itemsAddToChartContainer.Visibility = ViewStates.Gone;
             _itemsControlContainer.Visibility = ViewStates.Visible;
             _amount.Text = _menuItem.OrderCount.ToString();

@@ -68,9 +68,7 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                     return;
                 }
 
-                // This is not awaited, so the check below tests the pending request, not its
-                // reply.
-                var response = ServerRequester.SendPostRequest(requestBody);
+                var response = ServerRequester.SendPostRequest(requestBody).Result;
                 if (response != null)
                 {
                     LogsCache.DeleteCrashLogs();

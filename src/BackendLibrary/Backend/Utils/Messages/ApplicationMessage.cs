@@ -5,7 +5,7 @@ using BackendLibrary.Backend.EngineFolder.Tasks;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
-using BackendLibrary.Backend.ModelFolder.Menu;
+using DeliveryType = BackendLibrary.Backend.ModelFolder.Menu.MenuType;
 using BackendLibrary.Utils.i18n;
 using System;
 using System.Linq;
@@ -459,7 +459,7 @@ namespace BackendLibrary.Backend.Utils.Messages {
             {
                 MenuCard menuCard2Remove = Engine.Model.Menu.FindMenuItemById(presentId);
                 Engine.Model.Menu.RemoveMenuItem(menuCard2Remove);
-                Engine.ScheduleTaskImmediately(new SyncMenuTask());
+                Engine.ScheduleTaskImmediately(new SyncMenuTask(false));
             }
 
             // Presents that are not paid for with points leave the validation screen at once with

@@ -142,6 +142,7 @@ namespace BackendLibrary.Backend.Utils.Messages
                 case ApplicationScreenType.SumInputScreen:
                 case ApplicationScreenType.Default:
                     return true;
+                case ApplicationScreenType.FormCardScreen:
                 case ApplicationScreenType.PersonalInfoScreen:
                     return !(message is ServerMessage);
                 case ApplicationScreenType.InfoScreen:

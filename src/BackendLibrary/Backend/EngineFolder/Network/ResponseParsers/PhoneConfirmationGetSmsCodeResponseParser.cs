@@ -16,8 +16,8 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers
     /// </summary>
     public class PhoneConfirmationGetSmsCodeResponseParser : ResponseParser
     {
-        //<response type="phone-confitamtion-get-sms" protocol-version="2">
-        //<result value="ok"/>
+        //<response type="request-phone-confirmation-sms-code" protocol-version="9">
+        //<result value="accepted|use-techsupport|phone-exists"/>
         //</response>
         public static PhoneConfirmationGetSmsCodeResponse Parse(string inputXml)
         {

@@ -30,6 +30,22 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers
 
             return pc;
         }
+
+        /// <summary>
+        /// Wire names are the enum names in lower case with hyphens, e.g. "edit-text" for EditText.
+        /// </summary>
+        protected static T ParseEnum<T>(string value) where T : struct
+        {
+            return (T)Enum.Parse(typeof(T), value.Replace("-", ""), true);
+        }
+
+        /// <summary>
+        /// True when the reply's result element says "accepted".
+        /// </summary>
+        protected static bool IsAccepted(XElement root)
+        {
+            return root.Element("result").Attribute("value").Value == "accepted";
+        }
     }
 
 }

@@ -140,11 +140,11 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers {
             }
             catch (NullReferenceException e)
             {
-                LpLogger.LOG_E("Error during parsing register (parameter not defined): " + e, null, null);
+                LpLogger.LOG_E("Error during parsing sync-menu (parameter not defined): " + e, null, null);
             }
             catch (Exception e)
             {
-                LpLogger.LOG_E("Error during parsing register: " + e, null, null);
+                LpLogger.LOG_E("Error during parsing sync-menu: " + e, null, null);
             }
             return null;
         }

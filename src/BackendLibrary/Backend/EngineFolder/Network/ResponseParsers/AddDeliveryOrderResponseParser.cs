@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Xml.Linq;
+using BackendLibrary.Backend.EngineFolder.Network.Responses;
+using BackendLibrary.Backend.Logger;
+
+namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers
+{
+    //<response type="add-delivery-order" protocol-version="9" current-server-timestamp="T">
+    //<result value="accepted|rejected"/>
+    //<result-text>TEXT</result-text>
+    //</response>
+    public class AddDeliveryOrderResponseParser : ResponseParser
+    {
+        public static AddDeliveryOrderResponse Parse(string inputXml)
+        {
+            try
+            {
+                XElement root = XDocument.Load(new StringReader(inputXml)).Root;
+                return new AddDeliveryOrderResponse
+                {
+                    ProtocolVersion = (string)root.Attribute("protocol-version"),
+                    Accepted = IsAccepted(root),
+                    ResultText = (string)root.Element("result-text") ?? ""
+                };
+            }
+            catch (Exception e)
+            {
+                LpLogger.LOG_E("Error during parsing AddDeliveryOrderResponse: " + e);
+                return null;
+            }
+        }
+    }
+}

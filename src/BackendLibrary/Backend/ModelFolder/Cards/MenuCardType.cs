@@ -1,0 +1,9 @@
+namespace BackendLibrary.Backend.ModelFolder.Cards
+{
+    public enum MenuCardType
+    {
+        MenuItem,
+        Offer,
+        Present
+    }
+}

@@ -1,0 +1,7 @@
+namespace BackendLibrary.Backend.ModelFolder
+{
+    public enum FeedbackType
+    {
+        Default
+    }
+}

@@ -1,0 +1,7 @@
+namespace BackendLibrary.Backend.Utils.Messages
+{
+    public interface IMessageSelectAnswer : IFrontendMessage
+    {
+        string GetSelectorAnswer();
+    }
+}

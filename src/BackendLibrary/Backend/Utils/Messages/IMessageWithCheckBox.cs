@@ -1,0 +1,7 @@
+namespace BackendLibrary.Backend.Utils.Messages
+{
+    public interface IMessageWithCheckBox : IFrontendMessage
+    {
+        bool GetCheckBoxState();
+    }
+}

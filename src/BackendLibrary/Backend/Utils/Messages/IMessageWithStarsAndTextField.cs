@@ -1,0 +1,9 @@
+namespace BackendLibrary.Backend.Utils.Messages
+{
+    public interface IMessageWithStarsAndTextField : IFrontendMessage
+    {
+        string GetTextFieldAnswer();
+
+        int GetRatingNumber();
+    }
+}

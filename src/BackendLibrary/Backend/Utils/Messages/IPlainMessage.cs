@@ -1,0 +1,6 @@
+namespace BackendLibrary.Backend.Utils.Messages
+{
+    public interface IPlainMessage : IFrontendMessage
+    {
+    }
+}

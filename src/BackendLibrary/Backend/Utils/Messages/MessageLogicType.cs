@@ -1,0 +1,71 @@
+namespace BackendLibrary.Backend.Utils.Messages
+{
+    /// <summary>
+    /// What a message is about; MessageCenter uses it for priority, de-duplication and for the
+    /// screens a message may appear on. Where two names are given to one kind of message, the
+    /// second name is an alias of the first.
+    /// </summary>
+    public enum MessageLogicType
+    {
+        AllValidationCodesFailedUp,
+        AskAboutNativeAppAndroid,
+        AskForPromoCode,
+        AskForSaveIdentityFirstLaunch,
+        AskForTeaspoonApplyCards,
+        AskToCallTechsupport,
+        AskToRateApplicationOnMarket,
+        CafeInternetDetectCommonLaunch,
+        CafeWiFiInternetFirstLaunch,
+        CantUseStartPresentReason,
+        CheckConnectionSettings,
+        ChooseDeliveryForm,
+        ConfirmDeliveryOrder,
+        DeliveryCheckoutNotCompleted,
+        DeliveryCheckoutResult,
+        DeviceLowSpace,
+        EnterPromoCode,
+        FailedFirstLaunch,
+        FailedFirstLaunchServiceUnvailable,
+        ForceUpdate,
+        LeaveFeedbackAfterBonusCardValidation,
+        LeavePresentValidationScreen,
+        NoInternetCommonLaunch,
+        NotEnoughPointsForPresent,
+        PhoneConfirmationPhoneExists,
+        PhoneConfirmationTechsupport,
+        PleaseRestartApplication,
+        PoliteUpdate,
+        ProceedPayWithPoints,
+        RedeemPresent,
+        RedeemPresentSuccess,
+        RedeemRemotePresent,
+        RestoreAccountAccepted,
+        SelectCity,
+        SelectLanguage,
+        ServerMakeCall,
+        ServerOpenUrl,
+        ServerPointsOnly,
+        ServerTextOnly,
+        ServerTextWithCard,
+        ServerTextWithPoints,
+        ServiceUnavaliableCommonLaunch,
+        SmsDonation,
+        SmsDonationWrongPrice,
+        SorryFunctionUnvailable,
+        SubmitFormResult,
+        TeaspoonRedeemPresent,
+        TeaspoonRedeemPresentOneMore,
+        WrongPhoneConfirmationSmsCode,
+        WrongPromoCode,
+
+        AskAboutPromoCode = AskForPromoCode,
+        PleaseEnterPromoCode = EnterPromoCode,
+        NoInternetConnection = NoInternetCommonLaunch,
+        ForceUpdateRequest = ForceUpdate,
+        PoliteUpdateRequest = PoliteUpdate,
+        ConfirmToLeavePresentValidationScreen = LeavePresentValidationScreen,
+        CheckConnectionSettingsFirstLaunch = CheckConnectionSettings,
+        CafeWiFiInternetNotFirstLaunch = CafeInternetDetectCommonLaunch,
+        DonationMessage = SmsDonation
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Android host: Android.Net.ConnectivityType.
+namespace Android.Net
+{
+    public enum ConnectivityType
+    {
+        Wifi = 1
+    }
+}

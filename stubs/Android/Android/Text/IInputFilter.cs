@@ -1,0 +1,7 @@
+// Stand-in for the Android host: android.text.InputFilter.
+namespace Android.Text
+{
+    public interface IInputFilter
+    {
+    }
+}

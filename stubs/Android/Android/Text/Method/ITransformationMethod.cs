@@ -1,0 +1,7 @@
+// Stand-in for the Android host: android.text.method.TransformationMethod.
+namespace Android.Text.Method
+{
+    public interface ITransformationMethod
+    {
+    }
+}

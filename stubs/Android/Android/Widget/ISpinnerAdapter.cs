@@ -1,0 +1,7 @@
+// Stand-in for the Android host: android.widget.SpinnerAdapter.
+namespace Android.Widget
+{
+    public interface ISpinnerAdapter : IAdapter
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Android host: java.lang.CharSequence.
+namespace Java.Lang
+{
+    public interface ICharSequence
+    {
+    }
+}

@@ -1,2 +1,0 @@
-// Stand-in for the Android host: placeholder until the stand-in types land.
-namespace Android { }
