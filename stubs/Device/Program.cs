@@ -8,14 +8,15 @@ namespace Device
         public static void Main()
         {
             var phone = new Phone();
-            Console.WriteLine(phone.Start());
+            // A blank line ends each screen.
+            Console.WriteLine(phone.Start() + Environment.NewLine);
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
                 if (line.Trim().Length > 0)
                 {
                     Console.WriteLine("> " + line.Trim());
-                    Console.WriteLine(phone.Run(line));
+                    Console.WriteLine(phone.Run(line) + Environment.NewLine);
                 }
             }
             // The app's worker threads would keep the process alive.
