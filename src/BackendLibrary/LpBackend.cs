@@ -760,8 +760,8 @@ namespace BackendLibrary
 
         public void OnClickedContinueButtonOnRestorePointsScreen(IQuestionProxy questionProxy, Question question, string rawAnswer)
         {
-            var answer = questionProxy.GetAnswer();
-            string value = answer == null || string.IsNullOrEmpty(answer.Value) ? rawAnswer : answer.Value;
+            // The proxy wraps the whole answer cell, so the typed text comes as rawAnswer.
+            string value = rawAnswer;
             if (string.IsNullOrWhiteSpace(value) || (question.Type == QuestionType.EditEmail && !value.Contains("@")))
             {
                 questionProxy.HightlightWrongAnswer();

@@ -164,10 +164,12 @@ namespace Device
             {
                 string name = view.Id != 0 ? Resources.Name("Id", view.Id) : null;
                 name = name ?? "#" + ++_unnamed;
-                if (!_names.ContainsKey(name))
+                // The 2nd, 3rd... view with the same id is named id.2, id.3...
+                for (int n = 2; _names.ContainsKey(name); n++)
                 {
-                    _names[name] = view;
+                    name = Resources.Name("Id", view.Id) + "." + n;
                 }
+                _names[name] = view;
                 text.Append(' ', depth * 2).AppendLine(name + " " + line);
                 depth++;
             }
@@ -287,6 +289,10 @@ namespace Device
             {
                 parts.Add("(disabled)");
             }
+            if (view.BackgroundResource != 0)
+            {
+                parts.Add("background " + Resources.Name("Drawable", view.BackgroundResource));
+            }
             return show ? string.Join(" ", parts) : null;
         }
 
@@ -305,6 +311,7 @@ namespace Device
                 int id = Resources.Value("Id", name);
                 view = id == 0 ? null : new[] { Host.Top?.Window.Content }.Concat(Dialogs().Select(d => d.Window.Content)).Select(v => v?.FindViewById(id)).FirstOrDefault(v => v != null);
             }
+            View root = view;
             for (View v = view; v != null; v = v.ParentGroup)
             {
                 if (v.Visibility != ViewStates.Visible)
@@ -312,6 +319,14 @@ namespace Device
                     _errors.Add("device: " + name + " is not shown");
                     return null;
                 }
+                root = v;
+            }
+            // A dialog is modal: only its own views take taps.
+            Dialog dialog = Dialogs().LastOrDefault();
+            if (view != null && dialog != null && root != dialog.Window.Content)
+            {
+                _errors.Add("device: " + name + " is behind a dialog");
+                return null;
             }
             if (view == null)
             {

@@ -18,6 +18,7 @@ namespace LpServer
         public long MenuVersion;
         public bool ValidatedPresent;
         public bool ValidatedBonusCard;
+        public bool AskToRate;
         public bool UsedPromoCode;
         public int InviteCode;
         public long InviteExpiration;

@@ -144,6 +144,20 @@ namespace LpServer
                 new XAttribute("points", points), new XElement("text", text), new XElement("points-string", points + " points")));
         }
 
+        /// <summary>
+        /// The partner's messages sent after an action of this type was accepted.
+        /// </summary>
+        public void AddMessages(Client client, string action)
+        {
+            foreach (XElement message in Data.Elements("messages").Elements().Where(m => (string)m.Attribute("on") == action))
+            {
+                var copy = new XElement(message);
+                copy.SetAttributeValue("on", null);
+                copy.SetAttributeValue("id", _nextMessageId++);
+                client.Messages.Add(copy);
+            }
+        }
+
         public XElement PhoneConfirmation(Client client)
         {
             XElement setting = Data.Element("phone-confirmation");

@@ -67,6 +67,7 @@ namespace LpServer
 
             XElement menu = partner.Data.Element("menu");
             var flags = new XElement("flags", new XAttribute("subscription-to-push", client.SubscribedToPush),
+                new XAttribute("ask-to-leave-market-feedback", client.AskToRate),
                 new XAttribute("user-validated-present", client.ValidatedPresent),
                 new XAttribute("user-validated-bonus-card", client.ValidatedBonusCard),
                 new XAttribute("need-to-update-texts", client.TextsLanguageId != client.LanguageId),
@@ -77,6 +78,7 @@ namespace LpServer
             promoCode.SetAttributeValue("enabled", (bool)promoCode.Attribute("enabled") && !client.UsedPromoCode);
             var messages = new XElement("messages", client.Messages);
             client.Messages.Clear();
+            client.AskToRate = false;
             return Partner.Response("sync",
                 new XElement("points", new XAttribute("amount", client.Points)),
                 flags,
@@ -170,6 +172,10 @@ namespace LpServer
             {
                 error = Do(partner, client, type, cardId, (int?)action.Attribute("amount") ?? 0);
                 client.DoneActions[key] = error;
+                if (error == null)
+                {
+                    partner.AddMessages(client, type);
+                }
             }
             return new XElement("pending-response", new XAttribute("type", type), new XAttribute("card-id", cardId),
                 new XAttribute("accepted", error == null), action.Attribute("client-timestamp"),
@@ -193,6 +199,8 @@ namespace LpServer
                         return "Not enough points.";
                     }
                     client.Points -= price;
+                    // The first present makes a happy client: the app asks once to rate it.
+                    client.AskToRate |= !client.ValidatedPresent;
                     client.ValidatedPresent = true;
                     XElement moveToHidden = card.Element("move-to-hidden-after-use");
                     if (moveToHidden == null || (bool)moveToHidden.Attribute("value"))
@@ -204,7 +212,7 @@ namespace LpServer
                     int points = amount * partner.Setting("bonus-percent") / 100 * ((int?)card?.Attribute("multiplier") ?? 1);
                     client.Points += points;
                     client.ValidatedBonusCard = true;
-                    partner.AddMessage(client, "text-with-points", "Thank you for your purchase!", points);
+                    partner.AddMessage(client, "points-only", null, points);
                     return null;
                 case "pay-with-points-validation":
                     if (amount > client.Points)

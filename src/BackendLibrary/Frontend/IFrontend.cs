@@ -55,6 +55,7 @@ namespace BackendLibrary.Frontend
         void ShowOpenUrlCardScreen(OpenUrlCard openUrl);
         void ShowPosOnMapCardScreen(PosOnMapCard posOnMap);
         void ShowPosOnMapOutletScreen(Outlet outlet, PosOnMapCard posOnMap);
+        void ShowDeliveryOrMenuScreen();
         void ShowDeliveryCategoryScreen(MenuCategory category);
         void ShowDeliveryItemScreen(MenuCard menuItem);
         void ShowDeliveryCartScreen();

@@ -355,7 +355,7 @@ namespace Frontend.Activities
 					if (question.EnteredAnswer != null) {
 						var position = 0;
 						for (var i = 0; i < strings.Length; i++) {
-							if (question.EnteredAnswer.Value.ToString ().Equals (strings [i])) {
+							if (question.EnteredAnswer.Value.ToString ().Equals (question.Answers [i].Id.ToString ())) {
 								position = i;
 							}
 						}

@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BackendLibrary;
+using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.ModelFolder;
 using Frontend.Helpers;
 
@@ -26,6 +27,7 @@ namespace Frontend.Activities
             SetContentView(Resource.Layout.MainScreen);
 
             FindViewById<Button>(Resource.Id.mainScreenInfoButton).Click += (sender, args) => LpBackend.Instance.Frontend.ShowInfoScreen();
+            FindViewById<Button>(Resource.Id.mainScreenMenuButton).Click += (sender, args) => LpBackend.Instance.Frontend.ShowDeliveryOrMenuScreen();
 
             _listView = FindViewById<ExpandableListView>(Resource.Id.mainScreenList);
             _adapter = new MainScreenListAdapter();
@@ -33,6 +35,16 @@ namespace Frontend.Activities
             // The row carries its card id under tag2, set by the adapter.
             _listView.ChildClick += (sender, args) => LpBackend.Instance.OnClickedCardOnMainScreen((int)args.ClickedView.GetTag(Resource.Id.tag2));
             ShowContent();
+        }
+
+        /// <summary>
+        /// Hints not shown yet come first; the waiting messages follow when no hint is up.
+        /// </summary>
+        protected override void OnResume()
+        {
+            base.OnResume();
+            LpBackend.Instance.ShowMainScreenHints();
+            Engine.MessageCenter.TryToShowNextMessage();
         }
 
         protected override void OnContentUpdated(Bundle bundle = null)
@@ -49,6 +61,10 @@ namespace Frontend.Activities
             var points = FindViewById<TextView>(Resource.Id.mainScreenPoints);
             points.Text = LpBackend.Instance.Points.ToString(CultureInfo.InvariantCulture);
             points.Visibility = LpBackend.Instance.IsFeatureActive("hide_points_everywhere") ? ViewStates.Gone : ViewStates.Visible;
+            // The menu opens once it has been synced.
+            var menuButton = FindViewById<Button>(Resource.Id.mainScreenMenuButton);
+            menuButton.Visibility = LpBackend.Instance.Menu == null ? ViewStates.Gone : ViewStates.Visible;
+            menuButton.Text = LpBackend.Instance.Menu == null ? null : LpBackend.Instance.Menu.Header;
             for (int i = 0; i < _adapter.GroupCount; i++)
             {
                 if (_adapter.GetSection(i) is ParentSection)

@@ -1,6 +1,8 @@
 using System;
 using Android.Widget;
 using Android.Views;
+using BackendLibrary;
+using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.QuestionProxy;
 using Frontend.Activities;
@@ -56,8 +58,13 @@ namespace Frontend.Helpers
 				case QuestionType.Combobox:
 					Question question = null;
 					var questions = new System.Collections.Generic.List<Question>();
-					// The question is looked up by id across personal info and, when a menu
-					// exists, delivery questions; the first match wins.
+					// The question is looked up by id across the open form card's, personal info
+					// and, when a menu exists, delivery questions; the first match wins.
+					var formActivity = SyvoTia.Context as FormActivity;
+					if (formActivity != null && formActivity.ApplicationScreenType == ApplicationScreenType.FormCardScreen)
+					{
+						questions.AddRange(((FormCard)BackendLibrary.LpBackend.Instance.GetCard(formActivity.Intent.GetIntExtra("CARD_ID", 0))).FormQuestions);
+					}
 					if (BackendLibrary.LpBackend.Instance.PersonalInfoQuestions != null)
 					{
 						questions.AddRange(BackendLibrary.LpBackend.Instance.PersonalInfoQuestions);

@@ -212,6 +212,7 @@ namespace Frontend
             public const int mainPreviewText = 0x7f050083;
             public const int mainScreenInfoButton = 0x7f050084;
             public const int mainScreenList = 0x7f050085;
+            public const int mainScreenMenuButton = 0x7f0500de;
             public const int mainScreenPoints = 0x7f050086;
             public const int mapWithMarkersMap = 0x7f050087;
             public const int map_info_label = 0x7f050088;

@@ -120,10 +120,8 @@ namespace BackendLibrary.Backend.EngineFolder
                 LpBackend.Instance.Frontend.ShowMainScreen();
                 // логируем
                 Engine.Analytics.SCREEN_OPENED(ApplicationScreenType.MainScreen);
-                // Queued messages are only tried after the main screen is shown, not on the
-                // confirmation or personal info paths; they wait while a hint is up.
-                LpBackend.Instance.ShowMainScreenHints();
-                Engine.MessageCenter.TryToShowNextMessage();
+                // The screen starts later, so it shows the hints and the queued messages itself
+                // once it is up (MainScreenActivity.OnResume).
             }
         }
 

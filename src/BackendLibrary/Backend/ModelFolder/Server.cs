@@ -3,19 +3,19 @@ using System;
 namespace BackendLibrary.Backend.ModelFolder
 {
     /// <summary>
-    /// The known servers. Every one of them points at the LP_SERVER_URL setting
-    /// (http://127.0.0.1:8085/ when it is not set).
+    /// The known servers, all under the LP_SERVER_URL setting (http://127.0.0.1:8085/ when it is not
+    /// set): the release server at its root, the others each under a path of its own.
     /// </summary>
     public class Server
     {
         private static readonly string SettingUrl = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("LP_SERVER_URL"))
-            ? "http://127.0.0.1:8085/" : Environment.GetEnvironmentVariable("LP_SERVER_URL");
+            ? "http://127.0.0.1:8085/" : Environment.GetEnvironmentVariable("LP_SERVER_URL").TrimEnd('/') + "/";
 
         public static readonly Server RELEASE_SERVER = new Server(SettingUrl);
-        public static readonly Server TEST_SERVER = new Server(SettingUrl);
-        public static readonly Server ALPHA_TEST_SERVER = new Server(SettingUrl);
-        public static readonly Server AUTOTEST_SERVER = new Server(SettingUrl);
-        public static readonly Server ZUKOV_SERVER = new Server(SettingUrl);
+        public static readonly Server TEST_SERVER = new Server(SettingUrl + "test/");
+        public static readonly Server ALPHA_TEST_SERVER = new Server(SettingUrl + "alpha-test/");
+        public static readonly Server AUTOTEST_SERVER = new Server(SettingUrl + "autotest/");
+        public static readonly Server ZUKOV_SERVER = new Server(SettingUrl + "zukov/");
 
         public string UrlGet { get; private set; }
         public string IpUrlPost { get; private set; }

@@ -32,6 +32,8 @@ namespace Android.Views
 
         public Drawable Background { get; private set; }
 
+        internal int BackgroundResource { get; private set; }
+
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
         public int Width
@@ -117,6 +119,7 @@ namespace Android.Views
 
         public void SetBackgroundResource(int resid)
         {
+            BackgroundResource = resid;
             Background = Context.Resources.GetDrawable(resid);
         }
 

@@ -87,10 +87,12 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 					imageCacheKey = MenuCategoryImageCachePrefix + "_" + image.MenuCategoryId;
 					break;
 
+				case LPImageType.MenuCardPreview:
 				case LPImageType.MenuItemImagePreview:
 					imageCacheKey = MenuItemPreviewImageCacheName + "_" + image.MenuItemId;
 					break;
 
+				case LPImageType.MenuCardBig:
 				case LPImageType.MenuItemImageBig:
 					imageCacheKey = MenuItemBigImageCacheName + "_" + image.MenuItemId;
 					break;

@@ -73,8 +73,12 @@ namespace BackendLibrary.Backend.Utils.Messages
             return ExpirationTimestamp != 0 && ExpirationTimestamp < EngineUtils.CorrectedCurrentTimestamp;
         }
 
+        /// <summary>
+        /// The dialog comes up later on the main thread; until it ends no other message is shown.
+        /// </summary>
         public void Show()
         {
+            Engine.MessageCenter.IsMessageShowingOrPreparingToShow = true;
             var frontend = LpBackend.Instance.Frontend;
             switch (VisualType)
             {

@@ -96,7 +96,7 @@ namespace BackendLibrary.Backend.Utils.Messages
                 if (TryToShowHighPriorityMessage(MessageLogicType.PleaseRestartApplication)) return;
                 if (TryToShowHighPriorityMessage(MessageLogicType.ServerPointsOnly)) return;
 
-                var messageNotShown = this.Messages.FirstOrDefault((message1) => !message1.IsShowing);
+                var messageNotShown = this.Messages.FirstOrDefault((message1) => !message1.IsShowing && CanShowMessage(message1));
                 if (messageNotShown != null)
                 {
                     ShowMessageIfCan(messageNotShown);
