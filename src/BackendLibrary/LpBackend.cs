@@ -39,6 +39,8 @@ namespace BackendLibrary
         /// </summary>
         public string TextToAskPromoCode { get; set; }
 
+        private bool _isExitPresentValidationHintWaiting;
+
         /// <summary>
         /// Called on every resume of the launcher: the first call makes the backend, later ones only
         /// take the new frontend and configuration; the engine is started by OnApplicationStarted.
@@ -212,6 +214,10 @@ namespace BackendLibrary
             {
                 Engine.MessageCenter.TryToShowNextMessage();
             }
+            if (Engine.IsLeavingLoadingScreenDelayed)
+            {
+                Engine.ContinueLoadingCompletedMethod();
+            }
         }
 
         public void SetDeviceToken(string token)
@@ -280,7 +286,15 @@ namespace BackendLibrary
                     {
                         Engine.ScheduleTask(new GeneratePromoCodeTask());
                     }
-                    Frontend.ShowInviteFriendScreen(inviteFriendCard);
+                    // Partners of the IxteNix flavour describe the invitation on a screen of its own first.
+                    if (IsFeatureActive("ixtenix-invite-friend"))
+                    {
+                        Frontend.ShowIxteNixInviteFriendDescriptionScreen(inviteFriendCard);
+                    }
+                    else
+                    {
+                        Frontend.ShowInviteFriendScreen(inviteFriendCard);
+                    }
                     break;
                 case FollowGroupVkontakteCard vkontakteCard:
                     Frontend.ShowFollowGroupVkontakteScreen(vkontakteCard);
@@ -307,7 +321,8 @@ namespace BackendLibrary
         }
 
         /// <summary>
-        /// The bonus card hint first, then the first present hint, each once.
+        /// The bonus card hint first, then the first present hint, each once; then the hint waiting
+        /// since a present's validation screen was left.
         /// </summary>
         public void ShowMainScreenHints()
         {
@@ -318,6 +333,12 @@ namespace BackendLibrary
             if (Engine.Model.ShownCards.OfType<Present>().Any())
             {
                 ShowHint(HintType.MainScreenFirstPresent, ApplicationScreenType.MainScreen, Frontend.ShowFirstPresentHintOnMainScreen);
+            }
+            if (_isExitPresentValidationHintWaiting)
+            {
+                ShowHint(HintType.MainScreenDoNotForgetBonusCard, ApplicationScreenType.MainScreen,
+                    Frontend.ShowExitPresentValidationHintOnMainScreen);
+                _isExitPresentValidationHintWaiting = !Engine.Model.ShownHints.Contains(HintType.MainScreenDoNotForgetBonusCard);
             }
         }
 
@@ -457,8 +478,8 @@ namespace BackendLibrary
         {
             Frontend.ShowMainScreen();
             Engine.ScheduleUberSync();
-            ShowHint(HintType.MainScreenDoNotForgetBonusCard, ApplicationScreenType.MainScreen,
-                Frontend.ShowExitPresentValidationHintOnMainScreen);
+            // The main screen starts later and shows the hint itself.
+            _isExitPresentValidationHintWaiting = true;
         }
 
         #endregion
@@ -760,8 +781,8 @@ namespace BackendLibrary
 
         public void OnClickedContinueButtonOnRestorePointsScreen(IQuestionProxy questionProxy, Question question, string rawAnswer)
         {
-            // The proxy wraps the whole answer cell, so the typed text comes as rawAnswer.
-            string value = rawAnswer;
+            var answer = questionProxy.GetAnswer();
+            string value = answer == null || string.IsNullOrEmpty(answer.Value) ? rawAnswer : answer.Value;
             if (string.IsNullOrWhiteSpace(value) || (question.Type == QuestionType.EditEmail && !value.Contains("@")))
             {
                 questionProxy.HightlightWrongAnswer();

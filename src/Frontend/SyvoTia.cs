@@ -1269,7 +1269,8 @@ namespace Frontend
             // Uses ShowQrCodeActivity rather than the validation screen, but with the same extra
             // keys.
             intent.PutExtra("VALIDATION_SCREEN_TITLE_TEXT", i18N.I18N.INVITE_FRIEND_QRCODE_ENTER_PROMOCODE_AT_LAUNCH);
-            intent.PutExtra("VALIDATION_SCREEN_MAIN_TEXT", i18N.I18N.INVITE_FRIEND_QRCODE_PROMOCODE.ToUpper());
+            var promoCode = Engine.Model.InviteFriendPromoCode;
+            intent.PutExtra("VALIDATION_SCREEN_MAIN_TEXT", i18N.I18N.INVITE_FRIEND_QRCODE_PROMOCODE.ToUpper() + (promoCode == null ? "" : " " + promoCode.Code));
             var bitMatrix = QRCodeGenerator.GenerateQrCodeBits(card.QrCodeLink);
             byte[] bytesToPass = ConvertBitMatrixToByteArray(bitMatrix);
             intent.PutExtra("QR_CODE", bytesToPass);

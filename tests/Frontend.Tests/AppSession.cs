@@ -54,6 +54,15 @@ namespace Frontend.Tests
             return Screen = Read();
         }
 
+        /// <summary>Waits (Device `wait`, at most 20 times) until the screen shows text: the app's worker may still be busy.</summary>
+        public string WaitFor(string text)
+        {
+            for (int i = 0; i < 20 && !Run("wait").Contains(text); i++)
+            {
+            }
+            return Screen;
+        }
+
         /// <summary>Ends the Device process, as the system does when it kills the app.</summary>
         public void Kill()
         {

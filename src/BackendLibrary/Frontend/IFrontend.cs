@@ -84,6 +84,7 @@ namespace BackendLibrary.Frontend
         void SocialNetworkLogin(SocialAccount.SocialNetworkType type, InviteFriendCard card);
         void ShowInviteFriendPostMessage(SocialAccount.SocialNetworkType type, InviteFriendCard card);
         void ShowNativePostMessage(SocialAccount.SocialNetworkType type, InviteFriendCard card);
+        void ShowIxteNixInviteFriendDescriptionScreen(InviteFriendCard inviteFriendCard);
         void ShowIxteNixInviteFriendSocialScreen(InviteFriendCard card, string qrCodeString);
         void ShowDeliveryCartPanel();
         void HideDeliveryCartPanel();

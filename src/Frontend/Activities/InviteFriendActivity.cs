@@ -38,6 +38,14 @@ namespace Frontend.Activities
             qrCodeButton.Click += (sender, args) => LpBackend.Instance.Frontend.ShowInviteFriendQRCodeScreen(_card);
         }
 
+        protected override void OnContentUpdated(Bundle bundle = null)
+        {
+            if (bundle != null && bundle.GetInt("CARD_ID") == _card.Id)
+            {
+                LoadLPImage(FindViewById<ImageView>(Resource.Id.inviteFriendImage), LpBackend.Instance.GetCard(_card.Id).FrontsideImage, Consts.ImageTypesToLoad.ImageView);
+            }
+        }
+
         private void SetSocialButton(int buttonId, SocialAccount.SocialNetworkType type)
         {
             FindViewById<Button>(buttonId).Click += (sender, args) => LpBackend.Instance.OnClickedSocialNetworkButtonOnInviteFriendScreen(type, _card.Id);

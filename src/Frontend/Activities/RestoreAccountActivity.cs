@@ -60,7 +60,7 @@ namespace Frontend.Activities
             
 			// The proxy is created once and is reused on every Continue tap together with the raw
 			// answer text.
-			_questionProxy = new Frontend.Helpers.QuestionProxy(answerView, _question.Type, _question.Id);
+			_questionProxy = new Frontend.Helpers.QuestionProxy(answerView.FindViewById<EditText>(Resource.Id.text_cell__edit_text_edit_text), _question.Type, _question.Id);
 
 			FindViewById<TextView>(Resource.Id.restore_account_activity__personal_info_header).Text = _text;
 			FindViewById<LinearLayout>(Resource.Id.restore_account_activity__personal_info_content).AddView(answerView);

@@ -62,6 +62,12 @@ namespace BackendLibrary.Backend.EngineFolder
             get { return MD5.GetMD5Hash(Cache.Serialize(Model) + EngineUtils.ModelHashKey); }
         }
 
+        /// <summary>
+        /// The loading is over but a question on the loading screen is still open; LpBackend leaves
+        /// the screen when it ends.
+        /// </summary>
+        public static bool IsLeavingLoadingScreenDelayed { get; private set; }
+
         public static bool IsRunning()
         {
             return _isRunning;
@@ -111,6 +117,7 @@ namespace BackendLibrary.Backend.EngineFolder
                 _isFirstLaunch = !Cache.FileExists(FirstLoadingCompletedFileName);
             }
             MessageCenter = new MessageCenter();
+            IsLeavingLoadingScreenDelayed = false;
             NetworkState = NetworkState.NormalConnection;
             ScheduleTask(new EngineActionTask("InitializeEngineTask", Initialize));
         }
@@ -211,6 +218,12 @@ namespace BackendLibrary.Backend.EngineFolder
         /// </summary>
         public static void ContinueLoadingCompletedMethod()
         {
+            // A screen started now would cover the dialog and it could not be answered.
+            IsLeavingLoadingScreenDelayed = MessageCenter.IsMessageShowingOrPreparingToShow;
+            if (IsLeavingLoadingScreenDelayed)
+            {
+                return;
+            }
             if (IsFirstLaunchInHistory())
             {
                 LpBackend.Instance.Frontend.ShowSlideshowScreen();

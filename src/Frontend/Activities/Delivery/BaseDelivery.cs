@@ -23,6 +23,15 @@ namespace Frontend.Activities.Delivery {
         }
 
         /// <summary>
+        /// The cart may have changed on a screen opened from this one.
+        /// </summary>
+        protected override void OnResume() {
+            base.OnResume();
+            LpBackend.Instance.ShowDeliveryCartIfNeeded();
+            UpdateCartBar();
+        }
+
+        /// <summary>
         /// Shows how many items the cart holds in all.
         /// </summary>
         protected void UpdateCartBar() {

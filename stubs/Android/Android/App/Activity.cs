@@ -79,7 +79,7 @@ namespace Android.App
         public void Finish()
         {
             Finishing = true;
-            Looper.MainLooper.Post(Host.Settle, 0);
+            Looper.MainLooper.Post(Host.SettleAfterFinish, 0);
         }
 
         public void StartActivityForResult(Intent intent, int requestCode)

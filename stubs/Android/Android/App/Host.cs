@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -19,6 +20,7 @@ namespace Android.App
         internal static readonly Dictionary<int, Notification> Notifications = new Dictionary<int, Notification>();
         internal static readonly Context Application = new ContextWrapper();
         private static readonly List<string> Lines = new List<string>();
+        private static int _pendingLaunches;
 
         internal static View Focus { get; set; }
 
@@ -51,11 +53,25 @@ namespace Android.App
             if (intent.Component == null)
             {
                 Bundle extras = intent.Extras;
-                Say("host: would open " + intent.Action + (intent.Data != null ? " " + intent.Data : intent.MimeType != null ? " " + intent.MimeType : "")
+                Say("host: would open " + intent.Action + (intent.Package != null ? " in " + intent.Package : "") + (intent.Data != null ? " " + intent.Data : intent.MimeType != null ? " " + intent.MimeType : "")
                     + (extras == null ? "" : string.Concat(extras.KeySet().Select(k => " " + k + "=" + extras.Get(k)))));
                 return;
             }
-            Looper.MainLooper.Post(() => Launch(intent), 0);
+            Interlocked.Increment(ref _pendingLaunches);
+            Looper.MainLooper.Post(() =>
+            {
+                Interlocked.Decrement(ref _pendingLaunches);
+                Launch(intent);
+            }, 0);
+        }
+
+        // A finish followed by a launch settles with the launch, so the activity below is not brought back between them.
+        internal static void SettleAfterFinish()
+        {
+            if (_pendingLaunches == 0)
+            {
+                Settle();
+            }
         }
 
         private static void Launch(Intent intent)

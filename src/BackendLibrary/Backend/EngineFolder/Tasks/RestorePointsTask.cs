@@ -69,7 +69,7 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                         {
                             LpBackend.Instance.Frontend.ShowMainScreen();
                         }));
-                        
+                        Engine.ScheduleUberSync();
                     }
                     else
                     {

@@ -18,7 +18,7 @@ namespace BackendLibrary.Backend.Utils.Messages
         public static void ShowHintIfNeeded(HintType type, Action<Hint> show)
         {
             var hint = Hint.GetHintByType(type);
-            if (hint == null || IsHintShowingNow || Engine.MessageCenter.IsMessageShowing
+            if (hint == null || IsHintShowingNow || Engine.MessageCenter.IsMessageShowingOrPreparingToShow
                 || Engine.Model.ShownHints.Contains(type))
             {
                 return;
