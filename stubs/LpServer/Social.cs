@@ -16,7 +16,7 @@ namespace LpServer
     /// </summary>
     public class Social
     {
-        public const string UserId = "100200300";
+        private const string UserId = "100200300";
         private static readonly string[] Networks = { "vk", "fb", "ok", "tw", "ta" };
 
         public readonly List<string> Posts = new List<string>();

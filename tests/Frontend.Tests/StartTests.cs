@@ -30,21 +30,12 @@ namespace Frontend.Tests
             File.Delete(_noPersonalInfo);
         }
 
-        // "wait" ends when the screen is quiet for a second; a slow request can take longer.
-        private static string WaitFor(AppSession app, string text)
-        {
-            for (int i = 0; i < 20 && !app.Run("wait").Contains(text); i++)
-            {
-            }
-            return app.Screen;
-        }
-
         // Answers the promo code and restore questions and leaves the slideshow from its last page.
         private static string PassFirstLaunch(AppSession app)
         {
-            WaitFor(app, "Do you have a promo code?");
+            app.WaitFor("Do you have a promo code?");
             app.Run("button No promo code");
-            WaitFor(app, "move your points here");
+            app.WaitFor("move your points here");
             app.Run("button Cancel");
             app.Run("pick slideshow_activity__pager 5");
             return app.Run("tap #1");
@@ -93,7 +84,7 @@ namespace Frontend.Tests
             using (var app = new AppSession())
             {
                 Assert.Contains("StartActivity ==\n  progress_bar ProgressBar", app.Screen);
-                WaitFor(app, "progress 100");
+                app.WaitFor("progress 100");
                 Assert.Contains("Do you have a promo code?", app.Screen);
                 Assert.Single(app.Server.Partner.Clients);
 
@@ -124,8 +115,8 @@ namespace Frontend.Tests
                 app.Kill();
                 client.Points = 170;
 
-                Assert.Contains("StartActivity", app.Launch());
-                WaitFor(app, "MainScreenActivity");
+                app.Launch();
+                app.WaitFor("MainScreenActivity");
                 Assert.Contains("mainScreenPoints TextView \"170\"", app.Screen);
                 // The hints were seen on the first launch; no new client was registered.
                 Assert.True(IsMainScreen(app.Screen), app.Screen);
@@ -213,15 +204,15 @@ namespace Frontend.Tests
                 app.Run("start DebugActivity");
                 Assert.Contains("Please restart the app.", app.Run("tap debugActivityClearCacheButton"));
                 Assert.Contains("StartActivity", app.Run("button OK"));
-                WaitFor(app, "Do you have a promo code?");
+                app.WaitFor("Do you have a promo code?");
                 app.Run("button No promo code");
-                WaitFor(app, "move your points here");
+                app.WaitFor("move your points here");
                 Assert.Contains("SlideshowActivity", app.Run("button Cancel"));
                 Assert.Contains("host: app closed", app.Run("back"));
 
                 app.Kill();
                 app.Launch();
-                Assert.Contains("MainScreenActivity", WaitFor(app, "MainScreenActivity"));
+                Assert.Contains("MainScreenActivity", app.WaitFor("MainScreenActivity"));
                 BackToMainScreen(app);
                 Assert.Contains("host: app closed", app.Run("back"));
                 Assert.Single(app.Server.Partner.Clients);

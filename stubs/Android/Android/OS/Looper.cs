@@ -71,15 +71,24 @@ namespace Android.OS
         internal bool WaitIdle(int quietMillis, int lookAheadMillis, int timeoutMillis)
         {
             long deadline = System.Environment.TickCount64 + timeoutMillis;
+            // The app's worker threads are quiet too when the process has used almost no processor time for a while.
+            long cpuSince = System.Environment.TickCount64;
+            TimeSpan cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
             lock (_queue)
             {
                 while (true)
                 {
                     long now = System.Environment.TickCount64;
                     bool dueSoon = _queue.Count > 0 && _queue[0].Due <= now + lookAheadMillis;
-                    if (!_busy && !dueSoon && now - _lastWork >= quietMillis)
+                    if (!_busy && !dueSoon && now - _lastWork >= quietMillis && now - cpuSince >= quietMillis)
                     {
-                        return true;
+                        TimeSpan used = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
+                        if ((used - cpu).TotalMilliseconds < quietMillis / 10)
+                        {
+                            return true;
+                        }
+                        cpu = used;
+                        cpuSince = now;
                     }
                     if (now >= deadline)
                     {
