@@ -35,8 +35,7 @@ namespace Frontend.Tests
             }
             app.Run("pick slideshow_activity__pager 5");
             app.Run("tap #1");
-            app.Run("wait");
-            Assert.Contains("Welcome to Norvotec Coffee!", app.Screen);
+            Assert.Contains("Welcome to Norvotec Coffee!", app.WaitFor("Welcome to Norvotec Coffee!"));
             app.Run("button OK");
             return app;
         }

@@ -45,8 +45,11 @@ namespace Frontend.Tests
         private static void ReachMainScreen(AppSession app)
         {
             PassFirstLaunch(app);
+            app.WaitFor("\"Your card\"");
             app.Run("tap HintButtonNextText");
+            app.WaitFor("\"Presents\"");
             app.Run("tap HintButtonNextText");
+            app.WaitFor("Welcome to Norvotec Coffee!");
             app.Run("button OK");
         }
 
@@ -167,21 +170,27 @@ namespace Frontend.Tests
         {
             using (var app = new AppSession(_noPersonalInfo))
             {
-                Assert.Contains("HintTextViewText TextView \"Your card\"", PassFirstLaunch(app));
-                Assert.Contains("HintTextViewText TextView \"Presents\"", app.Run("tap HintButtonNextText"));
+                PassFirstLaunch(app);
+                Assert.Contains("HintTextViewText TextView \"Your card\"", app.WaitFor("\"Your card\""));
+                app.Run("tap HintButtonNextText");
+                Assert.Contains("HintTextViewText TextView \"Presents\"", app.WaitFor("\"Presents\""));
+                app.Run("tap HintButtonNextText");
                 // The welcome message waited for the hints.
-                Assert.Contains("Welcome to Norvotec Coffee!", app.Run("tap HintButtonNextText"));
+                Assert.Contains("Welcome to Norvotec Coffee!", app.WaitFor("Welcome to Norvotec Coffee!"));
                 app.Run("button OK");
 
                 Open(app, "Coffee beans 250 g");
+                app.WaitFor("HintFragmentPresentPointsImageViewSemiCoveringBackground");
                 Assert.Contains("PresentPrice TextView \"500\"", app.Screen);
                 Assert.Contains("PresentNumberOnce TextView \"100\"", app.Screen);
                 Assert.DoesNotContain("\ndialog", app.Run("tap HintFragmentPresentPointsImageViewSemiCoveringBackground"));
                 BackToMainScreen(app);
-                Assert.Contains("\"How to get it\"", Open(app, "Cookie"));
+                Open(app, "Cookie");
+                Assert.Contains("\"How to get it\"", app.WaitFor("\"How to get it\""));
                 Assert.DoesNotContain("\ndialog", app.Run("tap HintFragmentViewGroupHeader"));
                 BackToMainScreen(app);
-                Assert.Contains("\"Your sum\"", Open(app, "Bonus card"));
+                Open(app, "Bonus card");
+                Assert.Contains("\"Your sum\"", app.WaitFor("\"Your sum\""));
                 Assert.DoesNotContain("\ndialog", app.Run("tap HintFragmentViewGroupHeader"));
                 BackToMainScreen(app);
 
@@ -190,7 +199,8 @@ namespace Frontend.Tests
                 app.Run("tap navigationRightButton");
                 app.Run("button Continue");
                 app.Run("tap navigationLeftButton");
-                Assert.Contains("HintTextViewText TextView \"Don't forget\"", app.Run("button OK"));
+                app.Run("button OK");
+                Assert.Contains("HintTextViewText TextView \"Don't forget\"", app.WaitFor("\"Don't forget\""));
                 Assert.DoesNotContain("Don't forget", app.Run("tap HintButtonNextText"));
             }
         }

@@ -24,9 +24,9 @@ namespace Frontend.Tests
         // Answers the first launch's questions; the slideshow comes up.
         private static void PassFirstLaunch(AppSession app)
         {
-            app.Run("wait");
+            app.WaitFor("Do you have a promo code?");
             app.Run("button No promo code");
-            app.Run("wait");
+            app.WaitFor("move your points here");
             app.Run("button Cancel");
         }
 
