@@ -4,6 +4,8 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Xml.Linq;
+using Xunit;
 
 namespace Frontend.Tests
 {
@@ -20,14 +22,23 @@ namespace Frontend.Tests
         public string Screen;
         private Process _device;
 
-        public AppSession(string dataFile = null)
+        /// <summary>changeData, when given, changes a copy of the server stand-in's partner.xml that this session serves.</summary>
+        public AppSession(Action<XElement> changeData = null)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
             listener.Stop();
-            Server = LpServer.Server.Start(Url, dataFile);
             Directory.CreateDirectory(Home);
+            string dataFile = null;
+            if (changeData != null)
+            {
+                XElement data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "partner.xml"));
+                changeData(data);
+                dataFile = Path.Combine(Home, "partner.xml");
+                data.Save(dataFile);
+            }
+            Server = LpServer.Server.Start(Url, dataFile);
             Launch();
         }
 
@@ -61,6 +72,16 @@ namespace Frontend.Tests
             {
             }
             return Screen;
+        }
+
+        /// <summary>Leaves the first launch's slideshow from its last page and closes the welcome message that follows.</summary>
+        public void CloseSlideshowAndWelcome()
+        {
+            WaitFor("slideshow_activity__pager");
+            Run("pick slideshow_activity__pager 5");
+            Run("tap #1");
+            Assert.Contains("Welcome to Norvotec Coffee!", WaitFor("Welcome to Norvotec Coffee!"));
+            Run("button OK");
         }
 
         /// <summary>Ends the Device process, as the system does when it kills the app.</summary>

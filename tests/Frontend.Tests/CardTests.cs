@@ -19,24 +19,15 @@ namespace Frontend.Tests
         // hint, so the first launch ends on the main screen; the welcome message is closed.
         private static AppSession OnMainScreen()
         {
-            XElement data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "partner.xml"));
-            XElement info = data.Element("partner-info");
-            info.Element("eula-text").Remove();
-            info.Element("hints").Elements().Where(h => (string)h.Attribute("type") != "present-screen-points").Remove();
-            data.Element("features").Elements().Where(f => (string)f.Attribute("name") == "restore-points-screen").Remove();
-            data.Element("promo-code").SetAttributeValue("enabled", false);
-            string file = Path.Combine(Path.GetTempPath(), "lp-cards-" + Guid.NewGuid().ToString("N") + ".xml");
-            data.Save(file);
-            var app = new AppSession(file);
-            File.Delete(file);
-            // The first run of the suite loads slowly.
-            for (int i = 0; i < 5 && !app.Run("wait").Contains("slideshow_activity__pager"); i++)
+            var app = new AppSession(data =>
             {
-            }
-            app.Run("pick slideshow_activity__pager 5");
-            app.Run("tap #1");
-            Assert.Contains("Welcome to Norvotec Coffee!", app.WaitFor("Welcome to Norvotec Coffee!"));
-            app.Run("button OK");
+                XElement info = data.Element("partner-info");
+                info.Element("eula-text").Remove();
+                info.Element("hints").Elements().Where(h => (string)h.Attribute("type") != "present-screen-points").Remove();
+                data.Element("features").Elements().Where(f => (string)f.Attribute("name") == "restore-points-screen").Remove();
+                data.Element("promo-code").SetAttributeValue("enabled", false);
+            });
+            app.CloseSlideshowAndWelcome();
             return app;
         }
 

@@ -12,30 +12,15 @@ namespace Frontend.Tests
         // on the main screen; the welcome message is closed.
         private static AppSession OnMainScreen()
         {
-            XElement data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "partner.xml"));
-            data.Element("partner-info").Element("eula-text").Remove();
-            data.Element("partner-info").Element("hints").RemoveNodes();
-            data.Element("features").Elements().Where(f => (string)f.Attribute("name") == "restore-points-screen").Remove();
-            data.Element("promo-code").SetAttributeValue("enabled", false);
-            string file = Path.Combine(Path.GetTempPath(), "lp-delivery-" + Guid.NewGuid().ToString("N") + ".xml");
-            data.Save(file);
-            var app = new AppSession(file);
-            File.Delete(file);
-            WaitFor(app, "SlideshowActivity");
-            app.Run("pick slideshow_activity__pager 5");
-            app.Run("tap #1");
-            WaitFor(app, "Welcome");
-            app.Run("button OK");
-            return app;
-        }
-
-        // Network answers come on worker threads, so one quiet moment on the screen may come before them.
-        private static string WaitFor(AppSession app, string text)
-        {
-            for (int i = 0; i < 5 && !app.Run("wait").Contains(text); i++)
+            var app = new AppSession(data =>
             {
-            }
-            return app.Screen;
+                data.Element("partner-info").Element("eula-text").Remove();
+                data.Element("partner-info").Element("hints").RemoveNodes();
+                data.Element("features").Elements().Where(f => (string)f.Attribute("name") == "restore-points-screen").Remove();
+                data.Element("promo-code").SetAttributeValue("enabled", false);
+            });
+            app.CloseSlideshowAndWelcome();
+            return app;
         }
 
         private static bool Stored(AppSession app, string name)
@@ -73,7 +58,7 @@ namespace Frontend.Tests
                 app.Run("tap answerToggle");
                 Assert.Contains("Espresso x 2\\nCappuccino x 1", app.Run("tap singleButton"));
                 app.Run("button OK");
-                Assert.Contains("Order 1 is accepted: 670 RUB.", WaitFor(app, "Order 1"));
+                Assert.Contains("Order 1 is accepted: 670 RUB.", app.WaitFor("Order 1"));
                 Assert.Contains("MainScreenActivity", app.Run("button OK"));
                 XElement order = app.Server.Partner.Clients.Values.Single().Orders.Single();
                 Assert.Equal(new[] { "201:2", "202:1" }, order.Descendants("menu-item").Select(i => i.Attribute("id").Value + ":" + i.Attribute("count").Value));
@@ -91,7 +76,7 @@ namespace Frontend.Tests
                 app.Run("tap answerToggle");
                 Assert.Contains("Croissant x 1", app.Run("tap singleButton"));
                 app.Run("button OK");
-                Assert.Contains("The minimal delivery order is 500 RUB.", WaitFor(app, "minimal"));
+                Assert.Contains("The minimal delivery order is 500 RUB.", app.WaitFor("minimal"));
                 Assert.Single(app.Server.Partner.Clients.Values.Single().Orders);
                 Assert.True(Stored(app, "lpImage_2_menu-item-preview_205"));
             }

@@ -12,24 +12,19 @@ namespace Frontend.Tests
         // each test meets only the questions it is about.
         private static AppSession Start(params string[] without)
         {
-            XElement data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "partner.xml"));
-            data.Element("partner-info").Element("hints").RemoveNodes();
-            data.Element("features").Elements().Where(f => without.Contains((string)f.Attribute("name"))).Remove();
-            data.Element("partner-info").Elements("eula-text").Where(e => without.Contains("eula")).Remove();
-            data.Element("promo-code").SetAttributeValue("enabled", !without.Contains("promo-code"));
-            string file = Path.Combine(Path.GetTempPath(), "lp-forms-" + Guid.NewGuid().ToString("N") + ".xml");
-            data.Save(file);
-            var app = new AppSession(file);
-            File.Delete(file);
-            return app;
+            return new AppSession(data =>
+            {
+                data.Element("partner-info").Element("hints").RemoveNodes();
+                data.Element("features").Elements().Where(f => without.Contains((string)f.Attribute("name"))).Remove();
+                data.Element("partner-info").Elements("eula-text").Where(e => without.Contains("eula")).Remove();
+                data.Element("promo-code").SetAttributeValue("enabled", !without.Contains("promo-code"));
+            });
         }
 
         private static AppSession OnMainScreen(params string[] without)
         {
             var app = Start(without.Concat(new[] { "restore-points-screen", "eula", "promo-code" }).ToArray());
-            PassSlideshow(app);
-            app.WaitFor("Welcome to Norvotec Coffee!");
-            app.Run("button OK");
+            app.CloseSlideshowAndWelcome();
             return app;
         }
 

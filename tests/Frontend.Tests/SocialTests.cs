@@ -15,32 +15,18 @@ namespace Frontend.Tests
         // added, so the first launch ends on the main screen; the welcome message is closed.
         private static AppSession OnMainScreen(string feature = null, string card = null)
         {
-            XElement data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "partner.xml"));
-            data.Element("partner-info").Element("eula-text").Remove();
-            data.Element("partner-info").Element("hints").RemoveAll();
-            data.Element("features").Elements().Where(f => ((string)f.Attribute("name")).StartsWith("enter-personal-info")
-                                                          || (string)f.Attribute("name") == "restore-points-screen").Remove();
-            data.Element("promo-code").SetAttributeValue("enabled", false);
-            data.Element("features").Add(feature == null ? null : new XElement("feature", new XAttribute("name", feature)));
-            data.Element("cards").Add(card == null ? null : XElement.Parse(card));
-            string file = Path.Combine(Path.GetTempPath(), "lp-social-" + Guid.NewGuid().ToString("N") + ".xml");
-            data.Save(file);
-            var app = new AppSession(file);
-            File.Delete(file);
-            WaitFor(app, "slideshow_activity__pager");
-            app.Run("pick slideshow_activity__pager 5");
-            app.Run("tap #1");
-            WaitFor(app, "Welcome to Norvotec Coffee!");
-            app.Run("button OK");
-            return app;
-        }
-
-        private static string WaitFor(AppSession app, string text)
-        {
-            for (int i = 0; i < 10 && !app.Run("wait").Contains(text); i++)
+            var app = new AppSession(data =>
             {
-            }
-            return app.Screen;
+                data.Element("partner-info").Element("eula-text").Remove();
+                data.Element("partner-info").Element("hints").RemoveAll();
+                data.Element("features").Elements().Where(f => ((string)f.Attribute("name")).StartsWith("enter-personal-info")
+                                                              || (string)f.Attribute("name") == "restore-points-screen").Remove();
+                data.Element("promo-code").SetAttributeValue("enabled", false);
+                data.Element("features").Add(feature == null ? null : new XElement("feature", new XAttribute("name", feature)));
+                data.Element("cards").Add(card == null ? null : XElement.Parse(card));
+            });
+            app.CloseSlideshowAndWelcome();
+            return app;
         }
 
         // Taps the card row with this text, opening the child sections when it is not in sight.
@@ -71,17 +57,17 @@ namespace Frontend.Tests
             {
                 Assert.Contains("InviteFriendActivity ==", Open(app, "Invite a friend"));
                 app.Run("tap inviteFriendVkontakteButton");
-                Assert.Contains("share_message_text EditText \"I drink coffee at Norvotec, join me!\"", WaitFor(app, "share_message_text"));
+                Assert.Contains("share_message_text EditText \"I drink coffee at Norvotec, join me!\"", app.WaitFor("share_message_text"));
                 app.Run("type share_message_text Meet me at Norvotec");
                 app.Run("button Post");
                 app.Run("tap inviteFriendTwitterButton");
-                Assert.Contains("share_message_text EditText \"Coffee at Norvotec #coffee\"", WaitFor(app, "share_message_text"));
+                Assert.Contains("share_message_text EditText \"Coffee at Norvotec #coffee\"", app.WaitFor("share_message_text"));
                 app.Run("button Post");
                 app.Run("tap inviteFriendFacebookButton");
-                WaitFor(app, "share_message_text");
+                app.WaitFor("share_message_text");
                 app.Run("button Post");
                 app.Run("tap inviteFriendOdnoklassnikiButton");
-                WaitFor(app, "share_message_text");
+                app.WaitFor("share_message_text");
                 app.Run("button Post");
                 // Signed in already: the post dialog comes at once.
                 app.Run("tap inviteFriendVkontakteButton");
@@ -134,7 +120,7 @@ namespace Frontend.Tests
                         app.Run("tap inviteFriendVkontakteButton"));
                     // Facebook has no app here: its sign-in page comes instead.
                     app.Run("tap inviteFriendFacebookButton");
-                    WaitFor(app, "share_message_text");
+                    app.WaitFor("share_message_text");
                     app.Run("button Post");
                     Assert.Equal(new[] { "fb: I drink coffee at Norvotec, join me! http://example.com/invite" }, Posts(app));
                 }
@@ -153,14 +139,14 @@ namespace Frontend.Tests
                                                + "<group-id>11111</group-id><full-link>fb/pages/67890</full-link><success-message>Thanks, bakery fan!</success-message></card>"))
             {
                 Open(app, "Join us on VK");
-                Assert.Contains("webView WebView url \"" + app.Url + "vk/club12345\" \"VK group 12345\"", WaitFor(app, "VK group"));
+                Assert.Contains("webView WebView url \"" + app.Url + "vk/club12345\" \"VK group 12345\"", app.WaitFor("VK group"));
                 Assert.Contains("toast: Thanks for joining!", app.Run("tap CloseButton"));
 
                 Open(app, "Like our bakery");
-                WaitFor(app, "Facebook page 67890");
+                app.WaitFor("Facebook page 67890");
                 Assert.DoesNotContain("toast:", app.Run("tap CloseButton"));
                 Open(app, "Like us on Facebook");
-                WaitFor(app, "Facebook page 67890");
+                app.WaitFor("Facebook page 67890");
                 Assert.Contains("toast: Thanks for the like!", app.Run("back"));
                 lock (app.Server.Social)
                 {
@@ -168,7 +154,7 @@ namespace Frontend.Tests
                 }
 
                 Open(app, "Review us on TripAdvisor");
-                Assert.Contains("\"Write a review: place 1744\"", WaitFor(app, "Write a review"));
+                Assert.Contains("\"Write a review: place 1744\"", app.WaitFor("Write a review"));
                 app.Run("wait");
                 lock (app.Server.Partner)
                 {

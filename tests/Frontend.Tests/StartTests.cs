@@ -12,22 +12,13 @@ using Xunit;
 
 namespace Frontend.Tests
 {
-    public class StartTests : IDisposable
+    public class StartTests
     {
         // The partner without the EULA and the personal info features: the first launch ends on the main screen.
-        private readonly string _noPersonalInfo = Path.Combine(Path.GetTempPath(), "lp-data-" + Guid.NewGuid().ToString("N") + ".xml");
-
-        public StartTests()
+        private static void NoPersonalInfo(XElement data)
         {
-            var data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "partner.xml"));
             data.Descendants("eula-text").Remove();
             data.Descendants("feature").Where(f => ((string)f.Attribute("name")).StartsWith("enter-personal-info")).Remove();
-            data.Save(_noPersonalInfo);
-        }
-
-        public void Dispose()
-        {
-            File.Delete(_noPersonalInfo);
         }
 
         // Answers the promo code and restore questions and leaves the slideshow from its last page.
@@ -110,7 +101,7 @@ namespace Frontend.Tests
         [Fact]
         public void LaterLaunchLoadsTheCachedModelAndClientAndSyncs()
         {
-            using (var app = new AppSession(_noPersonalInfo))
+            using (var app = new AppSession(NoPersonalInfo))
             {
                 ReachMainScreen(app);
                 app.Run("wait");
@@ -130,7 +121,7 @@ namespace Frontend.Tests
         [Fact]
         public void MainScreenShowsSectionsCardsAndPointsAndEachCardKindOpensItsScreen()
         {
-            using (var app = new AppSession(_noPersonalInfo))
+            using (var app = new AppSession(NoPersonalInfo))
             {
                 ReachMainScreen(app);
                 Assert.Contains("mainScreenPoints TextView \"100\"", app.Screen);
@@ -168,7 +159,7 @@ namespace Frontend.Tests
         [Fact]
         public void HintsComeOnceOverMainPresentAndSumScreensAndNextMovesOn()
         {
-            using (var app = new AppSession(_noPersonalInfo))
+            using (var app = new AppSession(NoPersonalInfo))
             {
                 PassFirstLaunch(app);
                 Assert.Contains("HintTextViewText TextView \"Your card\"", app.WaitFor("\"Your card\""));
@@ -208,7 +199,7 @@ namespace Frontend.Tests
         [Fact]
         public void BackAndExitCloseTheAppAndRestartLoadsItAgain()
         {
-            using (var app = new AppSession(_noPersonalInfo))
+            using (var app = new AppSession(NoPersonalInfo))
             {
                 ReachMainScreen(app);
                 app.Run("start DebugActivity");
