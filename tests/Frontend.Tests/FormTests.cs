@@ -45,6 +45,19 @@ namespace Frontend.Tests
             }
         }
 
+        // The first sync's welcome message may come between the promo code's dialogs: it is closed whenever it shows.
+        private static string WaitPastWelcome(AppSession app, string text)
+        {
+            for (int i = 0; i < 20 && !app.Run("wait").Contains(text); i++)
+            {
+                if (app.Screen.Contains("Welcome to Norvotec Coffee!"))
+                {
+                    app.Run("button OK");
+                }
+            }
+            return app.Screen;
+        }
+
         private static void AddClient(AppSession app, LpServer.Client client)
         {
             lock (app.Server.Partner)
@@ -220,15 +233,12 @@ namespace Frontend.Tests
                 Assert.Contains("message_input EditText", app.Run("button Enter your promo code"));
                 app.Run("type message_input 654321");
                 app.Run("button OK");
-                app.WaitFor("There is no such promo code.");
+                WaitPastWelcome(app, "There is no such promo code.");
                 app.Run("button Try again");
-                if (app.WaitFor("message_input").Contains("Welcome to Norvotec Coffee!"))
-                {
-                    app.Run("button OK");
-                }
+                WaitPastWelcome(app, "message_input");
                 app.Run("type message_input 123456");
                 app.Run("button OK");
-                Assert.Contains("You got 50 points.", app.WaitFor("You got"));
+                Assert.Contains("You got 50 points.", WaitPastWelcome(app, "You got"));
                 Assert.Equal(150, Client(app).Points);
                 Assert.Equal(50, friend.Points);
             }
