@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Content.Res;
@@ -18,6 +19,7 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using PushSharp.Client;
+using DiagnosticListener = System.Diagnostics.DiagnosticListener;
 
 namespace Device
 {
@@ -25,9 +27,32 @@ namespace Device
     {
         private readonly Dictionary<string, View> _names = new Dictionary<string, View>();
         private readonly List<string> _errors = new List<string>();
+        // HTTP requests of the app that have no answer yet.
+        private static int _requests;
         private Assembly _app;
         private Type _launcher;
         private int _unnamed;
+
+        static Phone()
+        {
+            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                {
+                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                    {
+                        if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+                        {
+                            Interlocked.Increment(ref _requests);
+                        }
+                        else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                        {
+                            Interlocked.Decrement(ref _requests);
+                        }
+                    }));
+                }
+            }));
+        }
 
         // Starts the app as the launcher would and gives its push service a token.
         public string Start()
@@ -79,7 +104,12 @@ namespace Device
                     StartScreen(rest);
                     break;
                 case "wait":
-                    Looper.MainLooper.WaitIdle(1000, 5000, 60000);
+                    // Queued work is also a request that waits for the server's answer.
+                    long deadline = System.Environment.TickCount64 + 60000;
+                    while (Looper.MainLooper.WaitIdle(1000, 5000, 60000) && Volatile.Read(ref _requests) > 0 && System.Environment.TickCount64 < deadline)
+                    {
+                        Thread.Sleep(50);
+                    }
                     break;
                 default:
                     _errors.Add("device: unknown command " + words[0]);
@@ -520,6 +550,29 @@ namespace Device
                 return;
             }
             Host.StartActivity(new Intent(Host.Application, type));
+        }
+    }
+
+    internal class Observer<T> : IObserver<T>
+    {
+        private readonly Action<T> _next;
+
+        public Observer(Action<T> next)
+        {
+            _next = next;
+        }
+
+        public void OnNext(T value)
+        {
+            _next(value);
+        }
+
+        public void OnError(Exception error)
+        {
+        }
+
+        public void OnCompleted()
+        {
         }
     }
 }

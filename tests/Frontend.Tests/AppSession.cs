@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -65,11 +66,18 @@ namespace Frontend.Tests
             return Screen = Read();
         }
 
-        /// <summary>Waits (Device `wait`, at most 20 times) until the screen shows text: the app's worker may still be busy.</summary>
-        public string WaitFor(string text)
+        /// <summary>
+        /// Waits (Device `wait`, at most 20 times) until the screen shows text: the app's worker may still be busy.
+        /// Messages that may come first, in any order, are closed by their buttons: ("message text", "button").
+        /// </summary>
+        public string WaitFor(string text, params (string Message, string Button)[] closing)
         {
             for (int i = 0; i < 20 && !Run("wait").Contains(text); i++)
             {
+                foreach (var dialog in closing.Where(d => Screen.Contains(d.Message)).Take(1))
+                {
+                    Run("button " + dialog.Button);
+                }
             }
             return Screen;
         }

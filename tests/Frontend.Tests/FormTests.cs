@@ -45,19 +45,6 @@ namespace Frontend.Tests
             }
         }
 
-        // The first sync's welcome message may come between the promo code's dialogs: it is closed whenever it shows.
-        private static string WaitPastWelcome(AppSession app, string text)
-        {
-            for (int i = 0; i < 20 && !app.Run("wait").Contains(text); i++)
-            {
-                if (app.Screen.Contains("Welcome to Norvotec Coffee!"))
-                {
-                    app.Run("button OK");
-                }
-            }
-            return app.Screen;
-        }
-
         private static void AddClient(AppSession app, LpServer.Client client)
         {
             lock (app.Server.Partner)
@@ -81,7 +68,8 @@ namespace Frontend.Tests
 
                 app.Run("tap buttonChangeLanguage");
                 Assert.Contains("items: [0 \"English\"] [1 \"Русский\"]", app.WaitFor("Choose your language"));
-                Assert.Contains("Please restart the app.", app.Run("pick dialog 1"));
+                app.Run("pick dialog 1");
+                Assert.Contains("Please restart the app.", app.WaitFor("Please restart the app."));
                 app.Run("button OK");
                 app.WaitFor("MainScreenActivity");
                 Assert.Contains("infoScreenTextYourIdTitle TextView \"Ваш номер\"", app.Run("tap mainScreenInfoButton"));
@@ -97,7 +85,8 @@ namespace Frontend.Tests
                 app.Run("tap mainScreenInfoButton");
                 app.Run("tap buttonChangeCity");
                 Assert.Contains("items: [0 \"Moscow\"] [1 \"Saint Petersburg\"]", app.WaitFor("Choose your city"));
-                Assert.Contains("Please restart the app.", app.Run("pick dialog 1"));
+                app.Run("pick dialog 1");
+                Assert.Contains("Please restart the app.", app.WaitFor("Please restart the app."));
                 Assert.Equal(2, Client(app).CityId);
                 app.Run("button OK");
                 // The model was dropped: the restarted app loads the cards again.
@@ -233,12 +222,14 @@ namespace Frontend.Tests
                 Assert.Contains("message_input EditText", app.Run("button Enter your promo code"));
                 app.Run("type message_input 654321");
                 app.Run("button OK");
-                WaitPastWelcome(app, "There is no such promo code.");
+                // The first sync's welcome message may come between the promo code's dialogs.
+                var welcome = ("Welcome to Norvotec Coffee!", "OK");
+                app.WaitFor("There is no such promo code.", welcome);
                 app.Run("button Try again");
-                WaitPastWelcome(app, "message_input");
+                app.WaitFor("message_input", welcome);
                 app.Run("type message_input 123456");
                 app.Run("button OK");
-                Assert.Contains("You got 50 points.", WaitPastWelcome(app, "You got"));
+                Assert.Contains("You got 50 points.", app.WaitFor("You got", welcome));
                 Assert.Equal(150, Client(app).Points);
                 Assert.Equal(50, friend.Points);
             }

@@ -190,13 +190,10 @@ namespace Frontend.Tests
                 app.Run("tap navigationRightButton");
                 app.Run("button Continue");
                 app.Run("tap navigationLeftButton");
+                app.Run("button OK");
                 // The messages of the validation's sync (the server's, then rate the app) may come before the hint; it follows them.
-                if (app.Run("button OK").Contains("Enjoyed your present?"))
-                {
-                    app.Run("button Close");
-                    app.Run("button Later");
-                }
-                Assert.Contains("HintTextViewText TextView \"Don't forget\"", app.WaitFor("\"Don't forget\""));
+                Assert.Contains("HintTextViewText TextView \"Don't forget\"",
+                    app.WaitFor("\"Don't forget\"", ("Enjoyed your present?", "Close"), ("Do you like the app?", "Later")));
                 Assert.DoesNotContain("Don't forget", app.Run("tap HintButtonNextText"));
             }
         }
