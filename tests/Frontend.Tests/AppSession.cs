@@ -74,7 +74,8 @@ namespace Frontend.Tests
         {
             for (int i = 0; i < 20 && !Run("wait").Contains(text); i++)
             {
-                foreach (var dialog in closing.Where(d => Screen.Contains(d.Message)).Take(1))
+                var dialog = closing.FirstOrDefault(d => Screen.Contains(d.Message));
+                if (dialog.Button != null)
                 {
                     Run("button " + dialog.Button);
                 }
