@@ -177,22 +177,32 @@ namespace LpServer
                 return Response("register", Result(false), new XElement("rejected-reason", "Unknown partner"));
             }
             long now = Now;
-            string device = (string)request.Element("hardware").Element("device-ids").Attribute("device-id-udi") ?? "";
+            XElement ids = request.Element("hardware").Element("device-ids");
+            string device = (string)ids.Attribute("device-id-udi") ?? "";
             bool firstInstall = !_devices.ContainsKey(device);
             if (firstInstall)
             {
                 _devices[device] = now;
             }
-            var client = new Client
+            // An app that lost its model but kept its client id gets that client back; its menu is gone with the model.
+            Client client;
+            if (Clients.TryGetValue((string)ids.Attribute("last-client-id-ok-da") ?? "", out client))
             {
-                Id = Guid.NewGuid().ToString("N"),
-                PublicId = _nextPublicId++,
-                LanguageId = Setting("default-language-id"),
-                CityId = Setting("default-city-id"),
-                Points = Setting("start-points")
-            };
-            Clients.Add(client.Id, client);
-            AddMessage(client, "text-with-points", (string)Data.Element("welcome-message"), client.Points);
+                client.MenuVersion = 0;
+            }
+            else
+            {
+                client = new Client
+                {
+                    Id = Guid.NewGuid().ToString("N"),
+                    PublicId = _nextPublicId++,
+                    LanguageId = Setting("default-language-id"),
+                    CityId = Setting("default-city-id"),
+                    Points = Setting("start-points")
+                };
+                Clients.Add(client.Id, client);
+                AddMessage(client, "text-with-points", (string)Data.Element("welcome-message"), client.Points);
+            }
             return Response("register", Result(true), ClientElement(client),
                 new XElement("language", new XAttribute("multi", Data.Element("languages").Elements().Count() > 1),
                     new XAttribute("selected-id", client.LanguageId)),

@@ -91,6 +91,11 @@ namespace Frontend.Tests
                 app.Run("button OK");
                 // The model was dropped: the restarted app loads the cards again.
                 Assert.Contains("mainScreenList ExpandableListView (7 rows)", app.WaitFor("MainScreenActivity"));
+                // The server gives the kept client back: the same id, and the city can be changed again.
+                app.Run("tap mainScreenInfoButton");
+                Assert.Contains("infoScreenTextYourId TextView \"1001\"", app.Screen);
+                Assert.Contains("buttonChangeCity Button", app.Screen);
+                Assert.Contains("buttonChangeLanguage Button", app.Screen);
             }
         }
 

@@ -172,7 +172,8 @@ namespace BackendLibrary.Backend.EngineFolder
             if (!IsRunning()) return;
 
             ScheduleTask(new SendCrashLogsTask());
-            if (string.IsNullOrEmpty(Model.ClientId))
+            // A new model registers even with a saved client id: the server gives that client's ids and flags back.
+            if (_isFirstLaunch)
             {
                 ScheduleStartTask(new RegisterTask(), 10);
             }
