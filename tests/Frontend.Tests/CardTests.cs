@@ -16,11 +16,12 @@ namespace Frontend.Tests
     public class CardTests
     {
         // The partner without the first launch questions and with only the present screen's points
-        // hint, so the first launch ends on the main screen; the welcome message is closed.
-        private static AppSession OnMainScreen()
+        // hint, so the first launch ends on the main screen; the welcome message is closed. addMessages adds to the partner's messages.
+        private static AppSession OnMainScreen(Action<XElement> addMessages = null)
         {
             var app = new AppSession(data =>
             {
+                addMessages?.Invoke(data.Element("messages"));
                 XElement info = data.Element("partner-info");
                 info.Element("eula-text").Remove();
                 info.Element("hints").Elements().Where(h => (string)h.Attribute("type") != "present-screen-points").Remove();
@@ -130,6 +131,31 @@ namespace Frontend.Tests
                 app.Run("wait");
                 Assert.Equal(122, TheClient(app).Points);
                 Assert.Contains("success_text_your_points_text_value TextView \"22\"", app.Screen);
+            }
+        }
+
+        [Fact]
+        public void MessagesAfterTheFeedbackFormComeOnTheMainScreenItRestartsAndExpiredOnesAreDropped()
+        {
+            using (var app = OnMainScreen(messages =>
+            {
+                foreach (var (text, expiration) in new[] { ("This offer has ended.", 1000), ("Thanks for coming by.", 0) })
+                {
+                    messages.Add(new XElement("message", new XAttribute("on", "bonus-card-validation"), new XAttribute("type", "text-only"),
+                        new XAttribute("expiration-timestamp", expiration), new XElement("text", text)));
+                }
+            }))
+            {
+                app.Run("pick mainScreenList 1");
+                app.Run("tap keypad_1");
+                app.Run("tap singleButton");
+                app.Run("tap navigationLeftButton");
+                app.WaitFor("success_screen_ok_button");
+                Assert.Contains("How was your visit?", app.Run("tap success_screen_ok_button"));
+                // Not now restarts the main screen; the next message comes on the new one, past the expired one.
+                app.Run("button Not now");
+                Assert.Contains("MainScreenActivity", app.WaitFor("Thanks for coming by."));
+                Assert.Contains("Thanks for coming by.", app.Screen);
             }
         }
 

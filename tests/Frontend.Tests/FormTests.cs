@@ -183,6 +183,9 @@ namespace Frontend.Tests
                 Assert.Contains("300 points have been moved from your old phone.", app.WaitFor("moved"));
                 app.Run("button OK");
                 Assert.Contains("mainScreenPoints TextView \"400\"", app.WaitFor("\"400\""));
+                // The welcome waiting since the first sync comes on the main screen, not on the restore screen under it.
+                Assert.Contains("MainScreenActivity", app.WaitFor("Welcome to Norvotec Coffee!"));
+                Assert.Contains("Welcome to Norvotec Coffee!", app.Screen);
                 Assert.Equal(0, old.Points);
             }
         }

@@ -385,6 +385,16 @@ namespace Frontend.Fragments
 		/// </summary>
 		public void ShowMessage ()
 		{
+			// A button that closed the last dialog may have started another screen: the dialog is
+			// added on the main thread's next turn, to the screen that is current then.
+			var screen = SyvoTia.Context as BaseActivity;
+			if (screen != null) {
+				screen.Handler.Post (AddToCurrentScreen);
+			}
+		}
+
+		private void AddToCurrentScreen ()
+		{
 			try {
 				base.Cancelable = false;
 				var activity = SyvoTia.Context as FragmentActivity;

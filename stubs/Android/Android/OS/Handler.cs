@@ -17,6 +17,12 @@ namespace Android.OS
             return SendMessageDelayed(msg, 0);
         }
 
+        public bool Post(Action action)
+        {
+            Looper.MainLooper.Post(action, 0);
+            return true;
+        }
+
         public bool SendMessageDelayed(Message msg, long delayMillis)
         {
             Looper.MainLooper.Post(() => _handler(msg), delayMillis);

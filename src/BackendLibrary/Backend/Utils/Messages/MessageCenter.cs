@@ -219,6 +219,12 @@ namespace BackendLibrary.Backend.Utils.Messages
                     }
                     message.Show();
                 }
+                else
+                {
+                    // An expired message is dropped as if shown, and the next one is tried.
+                    OnMessageEndShowing(message.Id);
+                    TryToShowNextMessage();
+                }
             }
             catch (Exception ex)
             {
