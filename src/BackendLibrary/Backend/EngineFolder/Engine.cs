@@ -176,9 +176,6 @@ namespace BackendLibrary.Backend.EngineFolder
             if (_isFirstLaunch)
             {
                 ScheduleStartTask(new RegisterTask(), 10);
-            }
-            if (_isFirstLaunch)
-            {
                 ScheduleStartTask(new GetI18NTask(), 20);
                 ScheduleStartTask(new GetPartnerInfoTask(), 30);
             }
