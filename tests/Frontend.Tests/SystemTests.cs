@@ -1,10 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using BackendLibrary;
 using BackendLibrary.Backend.Blackbox;
 using BackendLibrary.Backend.EngineFolder;
+using BackendLibrary.Backend.EngineFolder.Network;
+using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using Google.Analytics.Tracking;
 using PushSharp.Client;
 using Xunit;
@@ -97,6 +105,15 @@ namespace Frontend.Tests
                 Assert.Contains("host: app crashed: System.FormatException", app.Run("tap debugActivityChangePersistenceFieldsButton"));
                 Assert.DoesNotContain(Logs(app), l => l.Element("log")?.Attribute("id") != null);
                 app.Kill();
+                // Starts that get no answer, then the server's error answer, keep the crash log as it was.
+                foreach (string failure in new[] { "500", "force-update" })
+                {
+                    app.Server.FailWith = failure;
+                    app.Launch();
+                    app.Run("wait");
+                    app.Kill();
+                }
+                app.Server.FailWith = null;
                 app.Launch();
                 app.Run("wait");
                 XElement crash = Logs(app).Single(l => l.Element("log")?.Attribute("id") != null).Element("log");
@@ -127,12 +144,68 @@ namespace Frontend.Tests
         public void AnalyticsEventsReachTheTracker()
         {
             Engine.Analytics.SCREEN_OPENED(ApplicationScreenType.CardScreen, new AnalyticsOption(AnalyticsOption.CardId, 7));
+            Engine.Analytics.MAIN_SCREEN_CARD_PRESSED(new Present { Id = 11, PreviewText = "Coffee beans 250 g" });
+            Engine.Analytics.CUSTOM_EVENT("TWO_OPTIONS", new AnalyticsOption("FIRST", "category"), new AnalyticsOption("SECOND", "action"));
             List<IDictionary<string, string>> sent = EasyTracker.GetInstance(null).Sent;
             lock (sent)
             {
                 Assert.Contains(sent, hit => hit["&t"] == "appview" && hit["&cd"] == "CardScreen");
-                Assert.Contains(sent, hit => hit["&t"] == "event" && hit["&ec"] == "SCREEN" && hit["&ea"] == "OPENED" && hit["&el"] == "CardScreen");
+                Assert.Contains(sent, hit => hit["&t"] == "event" && hit["&ec"] == "SCREEN" && hit["&ea"] == "OPENED" && hit["&el"] == "CardScreen" && hit["&ev"] == "7");
+                // The card id is the event's value, 0 where an event has no number.
+                Assert.Contains(sent, hit => hit["&t"] == "event" && hit["&ea"] == "CARD_PRESSED" && hit["&el"] == "Coffee beans 250 g" && hit["&ev"] == "11");
+                Assert.Contains(sent, hit => hit["&t"] == "event" && hit["&ec"] == "TWO_OPTIONS" && hit["&ea"] == "category" && hit["&el"] == "action" && hit["&ev"] == "0");
             }
+        }
+
+        // Answers an HTTP POST with its own body after a pause, so POSTs sent together are in flight at once.
+        private static void Echo(TcpClient client)
+        {
+            using (client)
+            using (NetworkStream stream = client.GetStream())
+            {
+                var head = new StringBuilder();
+                while (!head.ToString().EndsWith("\r\n\r\n"))
+                {
+                    head.Append((char)stream.ReadByte());
+                }
+                var body = new byte[int.Parse(Regex.Match(head.ToString(), @"Content-Length: (\d+)", RegexOptions.IgnoreCase).Groups[1].Value)];
+                for (int read = 0; read < body.Length; read += stream.Read(body, read, body.Length - read))
+                {
+                }
+                Thread.Sleep(500);
+                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                stream.Write(answer, 0, answer.Length);
+                stream.Write(body, 0, body.Length);
+            }
+        }
+
+        [Fact]
+        public void BlackBerryPostsSentTogetherGetTheirOwnAnswers()
+        {
+            var echo = new TcpListener(IPAddress.Loopback, 0);
+            echo.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        TcpClient client = echo.AcceptTcpClient();
+                        new Thread(() => Echo(client)) { IsBackground = true }.Start();
+                    }
+                }
+                catch (SocketException)
+                {
+                    // Stopped.
+                }
+            }) { IsBackground = true }.Start();
+            string echoUrl = "http://127.0.0.1:" + ((IPEndPoint)echo.LocalEndpoint).Port + "/";
+            var answers = new string[2];
+            var posts = Enumerable.Range(0, 2).Select(i => new Thread(() => answers[i] = ServerRequesterBlackBerry.SendPOSTRequest(echoUrl, "<request id=\"" + i + "\"/>"))).ToList();
+            posts.ForEach(post => post.Start());
+            posts.ForEach(post => Assert.True(post.Join(TimeSpan.FromSeconds(30))));
+            Assert.Equal(new[] { "<request id=\"0\"/>", "<request id=\"1\"/>" }, answers);
+            echo.Stop();
         }
 
         [Fact]

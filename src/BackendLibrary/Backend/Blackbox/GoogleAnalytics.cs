@@ -17,25 +17,25 @@ namespace BackendLibrary.Backend.Blackbox
 		public void APPLICATION_OPENED()
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "OPENED", "", Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "OPENED", "", Long.ValueOf(0)).Build());
 		}
 
 		public void APPLICATION_CLOSED()
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "CLOSED", "", Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "CLOSED", "", Long.ValueOf(0)).Build());
 		}
 
 		public void APPLICATION_PAUSED()
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "PAUSED", "", Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "PAUSED", "", Long.ValueOf(0)).Build());
 		}
 
 		public void APPLICATION_RESUMED()
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "RESUMED", "", Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("APPLICATION", "RESUMED", "", Long.ValueOf(0)).Build());
 		}
 
 		public void SCREEN_OPENED(ApplicationScreenType screen, params AnalyticsOption[] analyticsOptions)
@@ -48,57 +48,57 @@ namespace BackendLibrary.Backend.Blackbox
 			// The screen name is set on the tracker before the app view so the view is reported
 			// under this screen.
 			tracker.Send(MapBuilder.CreateAppView().Build());
-			tracker.Send(MapBuilder.CreateEvent("SCREEN", "OPENED", screen.ToString(), Long.GetLong(cardId.ToString())).Build());
+			tracker.Send(MapBuilder.CreateEvent("SCREEN", "OPENED", screen.ToString(), Long.ValueOf(cardId)).Build());
 		}
 
 		public void SCREEN_CLOSED(ApplicationScreenType screen, params AnalyticsOption[] options)
 		{
 			var cardId = options.Where(option => option.Key == AnalyticsOption.CardId).Select(option => (int)option.Value).FirstOrDefault();
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("SCREEN", "CLOSED", screen.ToString(), Long.GetLong(cardId.ToString())).Build());
+			tracker.Send(MapBuilder.CreateEvent("SCREEN", "CLOSED", screen.ToString(), Long.ValueOf(cardId)).Build());
 		}
 
 		public void MESSAGE_OPENED(MessageLogicType type, params AnalyticsOption[] options)
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("MESSAGE", "OPENED", type.ToString(), Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("MESSAGE", "OPENED", type.ToString(), Long.ValueOf(0)).Build());
 		}
 
 		public void MESSAGE_CLOSED(MessageLogicType type, params AnalyticsOption[] options)
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("MESSAGE", "CLOSED", type.ToString(), Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("MESSAGE", "CLOSED", type.ToString(), Long.ValueOf(0)).Build());
 		}
 
 		public void MESSAGE_BUTTON_CLICKED(MessageLogicType type, string i18NIdentifier, params AnalyticsOption[] options)
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("MESSAGE", "BUTTON_CLICKED", type + "_" + i18NIdentifier, Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("MESSAGE", "BUTTON_CLICKED", type + "_" + i18NIdentifier, Long.ValueOf(0)).Build());
 		}
 
 		public void BUTTON_PRESSED(ApplicationScreenType screen, string i18NIdentifier, params AnalyticsOption[] options)
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("SCREEN", "BUTTON_PRESSED", screen + "_" + i18NIdentifier, Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("SCREEN", "BUTTON_PRESSED", screen + "_" + i18NIdentifier, Long.ValueOf(0)).Build());
 		}
 
 		public void MAIN_SCREEN_CARD_PRESSED(Card card, params AnalyticsOption[] options)
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
 			// The card id becomes the event value and the preview text the label.
-			tracker.Send(MapBuilder.CreateEvent("SCREEN", "CARD_PRESSED", card.PreviewText, Long.GetLong(card.Id.ToString())).Build());
+			tracker.Send(MapBuilder.CreateEvent("SCREEN", "CARD_PRESSED", card.PreviewText, Long.ValueOf(card.Id)).Build());
 		}
 
 		public void HINT_OPENED(HintType hint)
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("HINT", "OPENED", hint.ToString(), Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("HINT", "OPENED", hint.ToString(), Long.ValueOf(0)).Build());
 		}
 
 		public void HINT_CLOSED(HintType hint)
 		{
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent("HINT", "CLOSED", hint.ToString(), Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent("HINT", "CLOSED", hint.ToString(), Long.ValueOf(0)).Build());
 		}
 
 		public void CUSTOM_EVENT(string eventKey, params AnalyticsOption[] options)
@@ -106,8 +106,8 @@ namespace BackendLibrary.Backend.Blackbox
 			var category = "";
 			var action = "";
 
-			// One option fills the category from its value; two options fill only the action from
-			// the second value, leaving the category empty. Any other count sends both as empty
+			// One option fills the category from its value; two options fill the category from the
+			// first value and the action from the second. Any other count sends both as empty
 			// strings.
 			if (options.Length == 1)
 			{
@@ -116,11 +116,12 @@ namespace BackendLibrary.Backend.Blackbox
 
 			if (options.Length == 2)
 			{
+				category = options[0].Value.ToString();
 				action = options[1].Value.ToString();
 			}
 
 			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
-			tracker.Send(MapBuilder.CreateEvent(eventKey, category, action, Long.GetLong("0")).Build());
+			tracker.Send(MapBuilder.CreateEvent(eventKey, category, action, Long.ValueOf(0)).Build());
 		}
 	}
 }

@@ -298,9 +298,8 @@ namespace BackendLibrary.Backend.EngineFolder
             var deleteModel = true;
             var deletePersFields = true;
             // Positional arguments: model, card images, section images, logs, persistence fields,
-            // crash logs; deletePersFields lands in the logs slot, so logs are deleted and
-            // persistence fields kept.
-            DeleteFilesInCache(deleteModel, true, true, deletePersFields, false, false);
+            // crash logs.
+            DeleteFilesInCache(deleteModel, true, true, false, deletePersFields, false);
 
             ApplicationMessage.CreateLowSpaceMessage();
         }

@@ -3,10 +3,21 @@ namespace Java.Lang
 {
     public sealed class Long : Object
     {
-        // Java reads the system property of that name; no system properties are set here.
-        public static Long GetLong(string name)
+        private readonly long _value;
+
+        private Long(long value)
         {
-            return null;
+            _value = value;
+        }
+
+        public static Long ValueOf(long value)
+        {
+            return new Long(value);
+        }
+
+        public override string ToString()
+        {
+            return _value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network
 {
     /// <summary>
     /// Sends requests and blocks the caller until the asynchronous callbacks signal completion. All
-    /// state is static, so one instance is shared by every caller.
+    /// state is static, so one instance is shared by every caller, and POSTs are sent one at a time.
     /// </summary>
     public class ServerRequesterBlackBerry
     {
@@ -39,6 +39,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network
         /// Encrypts xmlRequest and posts it. It blocks until a response arrives or a failure
         /// occurs, then returns the decrypted body, or null on failure.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static string SendPOSTRequest(string serverUrl, string xmlRequest)
         {
             LpLogger.LOG_I("ServerRequester is starting to send POST request");
@@ -48,20 +49,24 @@ namespace BackendLibrary.Backend.EngineFolder.Network
             // The timeout is 20 seconds, in milliseconds.
             request.Timeout = 20000;
             request.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
-            // This is set before the async call starts, so a fast callback cannot clear it before
-            // the wait loop checks it.
+            // These are set before the async call starts, so a fast callback cannot clear them
+            // before the wait loop checks them.
+            ResponseReceived = false;
             isWaitingResponse = true;
             request.BeginGetRequestStream(_StreamForPOSTRequestCreatedCallback, request);
-            ResponseReceived = false;
             try
             {
                 Monitor.Enter(lockerForGettingResponse);
                 LpLogger.LOG_I("serverRequester is waiting for response");
                 // The loop guards against spurious wakeups: the caller only leaves once a callback
-                // has cleared the flag.
+                // has cleared the flag. Asynchronous requests ignore Timeout, so a request still
+                // unanswered after it is aborted; its failing callback then wakes the caller.
                 while (isWaitingResponse)
                 {
-                    Monitor.Wait(lockerForGettingResponse);
+                    if (!Monitor.Wait(lockerForGettingResponse, request.Timeout))
+                    {
+                        request.Abort();
+                    }
                 }
             }
             finally { Monitor.Exit(lockerForGettingResponse); }
@@ -135,8 +140,14 @@ namespace BackendLibrary.Backend.EngineFolder.Network
                     // ResponseReceived false.
                     return;
                 }
-                POSTResponse = new StreamReader(response.GetResponseStream()).ReadToEnd();
-                response.Close();
+                try
+                {
+                    POSTResponse = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                }
+                finally
+                {
+                    response.Close();
+                }
                 ResponseReceived = true;
             }
             catch (WebException)

@@ -112,13 +112,15 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 				// A null name means the card is unknown. The save is skipped quietly.
 				if (string.IsNullOrEmpty(fileName)) return;
 
-				var storage = IsolatedStorageFile.GetUserStoreForApplication();
-				if (storage.FileExists(fileName)) LpLogger.LOG_W("Trying to save an lpImage " + image + ", but file already exists. Rewriting.");
-				// CreateFile truncates, so an existing image is overwritten.
-				var file = storage.CreateFile(fileName);
-				using (var writer = new BinaryWriter(file))
+				using (var storage = IsolatedStorageFile.GetUserStoreForApplication())
 				{
-					writer.Write(imageBytes);
+					if (storage.FileExists(fileName)) LpLogger.LOG_W("Trying to save an lpImage " + image + ", but file already exists. Rewriting.");
+					// CreateFile truncates, so an existing image is overwritten.
+					var file = storage.CreateFile(fileName);
+					using (var writer = new BinaryWriter(file))
+					{
+						writer.Write(imageBytes);
+					}
 				}
 			}
 			catch (System.Threading.ThreadAbortException e)
@@ -128,11 +130,15 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 			catch(IOException ex)
 		    {
                 // Only a message containing "Disk full" raises the full-storage event. Any other
-                // IOException is dropped without a log.
+                // IOException is logged.
                 if (ex.Message.Contains("Disk full"))
                 {
                     LpLogger.LOG_E("Isolated storage is full", ex);
                     FailEventsHandler.OnFullIsolatedStorage();
+                }
+                else
+                {
+                    LpLogger.LOG_E("Cant save image to cache", ex);
                 }
 		    }
 			catch (Exception e)

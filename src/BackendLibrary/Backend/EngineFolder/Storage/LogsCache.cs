@@ -56,7 +56,7 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 			}
 			catch (Exception)
 			{
-				return true;
+				return false;
 			}
 		}
 
@@ -206,10 +206,10 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 			{
 				return null;
 			}
-			// The format is length|clientId|message. A '|' inside the message cuts it short at the
-			// first one.
-			string clientId = contents.Split('|')[1];
-			string message = contents.Split('|')[2];
+			// The format is length|clientId|message. The message is all after the second '|', so a
+			// '|' inside it is kept.
+			string clientId = contents.Split(new[] { '|' }, 3)[1];
+			string message = contents.Split(new[] { '|' }, 3)[2];
 			return new LpCrashLog(clientId, message);
 		}
 
@@ -250,6 +250,10 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
                 {
                     LpLogger.LOG_E("Isolated storage is full", ex);
                     FailEventsHandler.OnFullIsolatedStorage();
+                }
+                else
+                {
+                    LpLogger.LOG_E("Exception was catched during writing file " + fileName, ex);
                 }
 		    }
 			catch (IsolatedStorageException ex)

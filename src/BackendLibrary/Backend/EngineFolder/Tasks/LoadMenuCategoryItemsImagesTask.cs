@@ -30,12 +30,12 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                     // Loaded previews are skipped, and skipped items get no start and finish log.
                     if (item.PreviewImage.IsLoaded()) continue;
 
+                    // Set before the start log so that ToString in the logs names the item being
+                    // fetched.
+                    _currentItemId = item.Id;
                     long takStartTime = EngineUtils.CurrentTimestampMilis;
                     LpLogger.TaskWasStarted(ToString(), takStartTime);
 
-                    // Set before loading so that ToString in the logs names the item being
-                    // fetched.
-                    _currentItemId = item.Id;
                     LoadImageFromCacheOrNetwork(item.PreviewImage);
 
                     long taskEndTime = EngineUtils.CurrentTimestampMilis;

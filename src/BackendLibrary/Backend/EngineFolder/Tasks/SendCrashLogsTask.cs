@@ -40,8 +40,8 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
         }
 
         /// <summary>
-        /// Static so it can run outside the task queue; it never throws, since failures are saved
-        /// back as a new crash log.
+        /// Static so it can run outside the task queue; it never throws, since on a failure the
+        /// crash log is saved back to be sent again.
         /// </summary>
         public static void SendCrashLogs(LpCrashLog lpCrashLog)
         {
@@ -68,21 +68,23 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                     return;
                 }
 
-                var response = ServerRequester.SendPostRequest(requestBody).Result;
-                if (response != null)
+                var response = ServerRequester.SendPostRequest(requestBody).Result as LogResponse;
+                if (response != null && response.Accepted)
                 {
                     LogsCache.DeleteCrashLogs();
                     LpLogger.LOG_I("Crash logs were sent successfully");
                 }
                 else
                 {
-                    LpLogger.LOG_E("Response for crashLogs is null");
+                    LpLogger.LOG_E("Crash logs were not accepted");
                 }
             }
             catch (Exception exception)
             {
-                // The stored log is overwritten with a new entry holding this error.
-                LogsCache.SaveCrashLogs(new LpCrashLog(clientId, "Cant send crash logs now" + exception));
+                // The stored log is saved again with its client id, so the next start sends the
+                // same crash; this error goes to the log boxes.
+                LpLogger.LOG_E("Cant send crash logs now", exception);
+                LogsCache.SaveCrashLogs(new LpCrashLog(clientId, lpCrashLog.Message));
             }
         }
 

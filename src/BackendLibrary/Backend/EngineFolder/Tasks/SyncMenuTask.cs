@@ -131,29 +131,29 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
             // Removals run before additions, and additions before updates.
             foreach (var menuItem in response.MenuItemsToRemove)
             {
-                // A removal matches only an item with the same id and version, and when none
-                // matches, the rest of this merge is skipped, categories included.
+                // A removal matches only an item with the same id and version; one that matches
+                // none is skipped.
                 if (!Engine.Model.Menu.MenuItems.Any(card => card.Id == menuItem.Id && card.Version == menuItem.Version))
                 {
-                    return;
+                    continue;
                 }
                 menu.RemoveMenuItem(menuItem);
             }
             foreach (var menuItem in response.MenuItemsToAdd)
             {
-                // A duplicate id and version also ends the item merge early, not just this item.
+                // An item already held with the same id and version is not added twice.
                 if (Engine.Model.Menu.MenuItems.Any(card => card.Id == menuItem.Id && card.Version == menuItem.Version))
                 {
-                    return;
+                    continue;
                 }
                 menu.AddMenuItem(menuItem);
             }
             foreach (var menuItem in response.MenuItemsToUpdate)
             {
-                // An update needs only a matching id; an unknown id ends the item merge.
+                // An update needs only a matching id; an unknown id is skipped.
                 if (Engine.Model.Menu.MenuItems.All(card => card.Id != menuItem.Id))
                 {
-                    return;
+                    continue;
                 }
                 menu.UpdateMenuItem(menuItem);
             }
@@ -167,12 +167,12 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                 menu.Categories = new System.Collections.Generic.List<MenuCategory>();
             }
             // Same rules as the items: an unmatched removal, duplicate addition or unknown update
-            // ends the category merge, including the final sort.
+            // is skipped.
             foreach (var category in response.CategoriesToRemove)
             {
                 if (!Engine.Model.Menu.Categories.Any(c => c.Id == category.Id && c.Version == category.Version))
                 {
-                    return;
+                    continue;
                 }
                 menu.RemoveCategory(category);
             }
@@ -180,7 +180,7 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
             {
                 if (Engine.Model.Menu.Categories.Any(c => c.Id == category.Id && c.Version == category.Version))
                 {
-                    return;
+                    continue;
                 }
                 menu.AddCategory(category);
             }
@@ -188,11 +188,10 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
             {
                 if (Engine.Model.Menu.Categories.All(c => c.Id != category.Id))
                 {
-                    return;
+                    continue;
                 }
                 menu.UpdateCategory(category);
             }
-            // Sorting runs only when all three category passes finish.
             menu.SortCategories();
         }
 

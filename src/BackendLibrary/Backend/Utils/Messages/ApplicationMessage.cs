@@ -271,7 +271,7 @@ namespace BackendLibrary.Backend.Utils.Messages {
         {
             Engine.MessageCenter.AddMessage(
                 new ApplicationMessage(
-                    MessageLogicType.CheckConnectionSettingsFirstLaunch,
+                    MessageLogicType.CheckConnectionSettings,
                     I18N.CHECK_WIFI_CONNECTION,
                     I18N.OK,
                     LpBackend.Instance.Frontend.OpenCheckConnectionSettings,

@@ -7,7 +7,7 @@ namespace Google.Analytics.Tracking
     {
         private readonly Dictionary<string, string> _fields = new Dictionary<string, string>();
 
-        // Java's Long.getLong reads a system property, and none is set here, so value is always null.
+        // A null value sends the event without one.
         public static MapBuilder CreateEvent(string category, string action, string label, Java.Lang.Long value)
         {
             var builder = new MapBuilder();
@@ -15,6 +15,10 @@ namespace Google.Analytics.Tracking
             builder._fields["&ec"] = category;
             builder._fields["&ea"] = action;
             builder._fields["&el"] = label;
+            if (value != null)
+            {
+                builder._fields["&ev"] = value.ToString();
+            }
             return builder;
         }
 
