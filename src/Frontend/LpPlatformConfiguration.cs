@@ -243,8 +243,9 @@ namespace Frontend
         public bool IsCellularDataEnabled()
         {
             var connMgr = (ConnectivityManager) SyvoTia.Context.GetSystemService(Context.ConnectivityService);
-            // True for any connected active network, Wi-Fi included, not only mobile data.
-            return connMgr.ActiveNetworkInfo != null && connMgr.ActiveNetworkInfo.IsConnected;
+            // True only while the mobile network is connected; Wi-Fi does not count.
+            var mobileInfo = connMgr.GetNetworkInfo(ConnectivityType.Mobile);
+            return mobileInfo != null && mobileInfo.IsConnected;
         }
 
         public bool IsWiFiEnabled()

@@ -38,12 +38,13 @@ namespace Frontend
 
             Intent intent = new Intent(this, typeof (Frontend.Activities.StartActivity));
             intent.PutExtra("FLAG_START_APPLICATION", true);
-            // Added on every resume; the handler removes one subscription when it first fires.
+            // Added on every resume, once: a subscription of an earlier resume is removed first.
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironmentOnUnhandledExceptionRaiser;
             AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironmentOnUnhandledExceptionRaiser;
             StartActivity(intent);
         }
 
-        private void AndroidEnvironmentOnUnhandledExceptionRaiser(object sender, RaiseThrowableEventArgs raiseThrowableEventArgs)
+        private static void AndroidEnvironmentOnUnhandledExceptionRaiser(object sender, RaiseThrowableEventArgs raiseThrowableEventArgs)
         {
             AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironmentOnUnhandledExceptionRaiser;
             LpUnhandledExceptionHandler.StartLpUnhandledExceptionHandler(sender, raiseThrowableEventArgs.Exception.Source, raiseThrowableEventArgs.Exception.ToString());

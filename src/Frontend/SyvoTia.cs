@@ -490,6 +490,7 @@ namespace Frontend
             MemoryStream mStream = new MemoryStream();
             // PNG is lossless, so Android ignores the quality value of 0 for this format.
             bitmap.Compress(Bitmap.CompressFormat.Png, 0, mStream); 
+            bitmap.Recycle();
 
             return mStream.ToArray();
         }
@@ -970,8 +971,11 @@ namespace Frontend
 
         public static string GetPageContentByUrl(string urlString)
         {
-            WebClient webClient = new WebClient();
-            byte[] pageBytes = webClient.DownloadData(urlString);
+            byte[] pageBytes;
+            using (WebClient webClient = new WebClient())
+            {
+                pageBytes = webClient.DownloadData(urlString);
+            }
             // Bytes are decoded with the platform default encoding, whatever charset the page
             // declares. DownloadData blocks the calling thread until the download finishes.
             return System.Text.Encoding.Default.GetString(pageBytes);

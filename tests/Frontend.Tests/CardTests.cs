@@ -192,6 +192,25 @@ namespace Frontend.Tests
         }
 
         [Fact]
+        public void ACardOpenedFromAMessageOnAnotherCardsScreenIsShown()
+        {
+            using (var app = OnMainScreen())
+            {
+                app.Run("pick mainScreenList 4");
+                Assert.Contains("Coupon_String_Title TextView \"Cookie\"", app.Run("pick mainScreenList 5"));
+                lock (app.Server.Partner)
+                {
+                    app.Server.Partner.AddMessages(TheClient(app), "present-validation");
+                }
+                // The push makes the app sync, which brings the server's message about the beans.
+                app.Run("push News");
+                app.WaitFor("Enjoyed your present?", ("News", "OK"));
+                app.Run("button More");
+                Assert.Contains("Coupon_String_Title TextView \"Coffee beans 250 g\"", app.WaitFor("\"Coffee beans 250 g\""));
+            }
+        }
+
+        [Fact]
         public void ValidationQrCodeDecodesToTheEncryptedCode()
         {
             FieldInfo fields = typeof(Engine).GetField("_persistenceFields", BindingFlags.NonPublic | BindingFlags.Static);

@@ -172,6 +172,7 @@ namespace Frontend.Tests
 
                 Open(app, "Coffee beans 250 g");
                 app.WaitFor("HintFragmentPresentPointsImageViewSemiCoveringBackground");
+                Assert.Contains("HintTextViewText TextView \"Points\"", app.Screen);
                 Assert.Contains("PresentPrice TextView \"500\"", app.Screen);
                 Assert.Contains("PresentNumberOnce TextView \"100\"", app.Screen);
                 Assert.DoesNotContain("\ndialog", app.Run("tap HintFragmentPresentPointsImageViewSemiCoveringBackground"));

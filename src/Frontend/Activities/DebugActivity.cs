@@ -51,11 +51,10 @@ namespace Frontend.Activities {
                 FindViewById<RadioButton>(Resource.Id.debugActivityUseZukovServerRadioButton).Checked = true;
             }
 
-            // CheckedChange also fires on unchecking, including when another handler clears this
-            // box, so the URL text is set to whichever handler ran last; the selected handler sets
-            // its text and then triggers the others. Clearing a box that is already unchecked
-            // raises no event, so a tap settles to the tapped server's URL.
+            // CheckedChange also fires on unchecking, when another handler clears this box; only
+            // the box that became checked clears the others and sets its server's URL.
             FindViewById<RadioButton>(Resource.Id.debugActivityUseReleaseServerRadioButton).CheckedChange += (sender, args) => {
+                     if (!args.IsChecked) return;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseTestServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseAlphaTestServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseAutotestServerRadioButton).Checked = false;
@@ -63,6 +62,7 @@ namespace Frontend.Activities {
                      serverUrlTextView.Text = Server.RELEASE_SERVER.UrlGet;
                 };
             FindViewById<RadioButton>(Resource.Id.debugActivityUseTestServerRadioButton).CheckedChange += (sender, args) => {
+                     if (!args.IsChecked) return;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseReleaseServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseAlphaTestServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseAutotestServerRadioButton).Checked = false;
@@ -70,6 +70,7 @@ namespace Frontend.Activities {
                      serverUrlTextView.Text = Server.TEST_SERVER.UrlGet;
                 };
             FindViewById<RadioButton>(Resource.Id.debugActivityUseAlphaTestServerRadioButton).CheckedChange += (sender, args) => {
+                     if (!args.IsChecked) return;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseReleaseServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseTestServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseAutotestServerRadioButton).Checked = false;
@@ -77,6 +78,7 @@ namespace Frontend.Activities {
                      serverUrlTextView.Text = Server.ALPHA_TEST_SERVER.UrlGet;
                 };
             FindViewById<RadioButton>(Resource.Id.debugActivityUseAutotestServerRadioButton).CheckedChange += (sender, args) => {
+                     if (!args.IsChecked) return;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseReleaseServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseTestServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseAlphaTestServerRadioButton).Checked = false;
@@ -84,6 +86,7 @@ namespace Frontend.Activities {
                      serverUrlTextView.Text = Server.AUTOTEST_SERVER.UrlGet;
                 };
             FindViewById<RadioButton>(Resource.Id.debugActivityUseZukovServerRadioButton).CheckedChange += (sender, args) => {
+                     if (!args.IsChecked) return;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseReleaseServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseTestServerRadioButton).Checked = false;
                      FindViewById<RadioButton>(Resource.Id.debugActivityUseAlphaTestServerRadioButton).Checked = false;

@@ -271,7 +271,7 @@ namespace Frontend.Activities
 				case QuestionType.EditEmail:
 					spinnerEditText.Visibility = ViewStates.Gone;
 					answersInput.Visibility = ViewStates.Visible;
-					answersInput.InputType = InputTypes.TextVariationEmailAddress;
+					answersInput.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
 					answerToggle.Visibility = ViewStates.Gone;
 					if (rawString != null) {
 						answersInput.Text = rawString;
@@ -284,7 +284,7 @@ namespace Frontend.Activities
 				case QuestionType.Password:
 					spinnerEditText.Visibility = ViewStates.Gone;
 					answersInput.Visibility = ViewStates.Visible;
-					answersInput.InputType = InputTypes.TextVariationPassword;
+					answersInput.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
 					answersInput.TransformationMethod = PasswordTransformationMethod.Instance;
 					answerToggle.Visibility = ViewStates.Gone;
 					if (rawString != null) {
@@ -508,7 +508,7 @@ namespace Frontend.Activities
                 DateTime now = DateTime.Now;
                 // Without a parsable time in the field, the picker starts an hour ahead of the
                 // current time. The stored answer is not used for time fields.
-                newFragment = TimePickerFragment.NewInstance(now.Hour + 1, DateTime.Now.Minute);
+                newFragment = TimePickerFragment.NewInstance((now.Hour + 1) % 24, DateTime.Now.Minute);
             }
             newFragment.Show(this.SupportFragmentManager, "timePicker");
         }

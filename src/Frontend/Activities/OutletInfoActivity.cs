@@ -51,14 +51,14 @@ namespace Frontend.Activities
 			_name = Intent.GetStringExtra("OUTLET_NAME");
 			_address = Intent.GetStringExtra("OUTLET_ADRESS");
 			// Each phone extra is "shown|dialled": the part before the first '|' is displayed, the
-			// part after it is what gets called. An entry without '|' throws here, and a missing
-			// extra list throws as well.
-			_phones = new List<Phone>(Intent.GetStringArrayListExtra("OUTLET_PHONES").Select(str =>
+			// part after it is what gets called. An entry without '|' is dialled as shown, and a
+			// missing extra list gives no phones.
+			_phones = new List<Phone>((Intent.GetStringArrayListExtra("OUTLET_PHONES") ?? new List<string>()).Select(str =>
 		    {
 				var phoneToShow = str.Split('|')[0];
-				return new Phone(phoneToShow, str.Split('|')[1]);
+				return new Phone(phoneToShow, str.Contains("|") ? str.Split('|')[1] : phoneToShow);
 		    }));
-			_metroStations = new Collection<string>(Intent.GetStringArrayListExtra("OUTLET_METRO_STATIONS"));
+			_metroStations = new Collection<string>(Intent.GetStringArrayListExtra("OUTLET_METRO_STATIONS") ?? new List<string>());
 			_openingHours = Intent.GetStringExtra("OUTLET_OPENING_HOURS");
 
 			if (_name != null)
@@ -137,9 +137,9 @@ namespace Frontend.Activities
 
 		private void DoNavigate(object sender, EventArgs eventArgs)
 		{
-			// LastLocation is only the last known fix, with no fresh request. It can be null when
-			// no fix exists or the client isn't connected yet.
-			Android.Locations.Location lastLocation = _locationClient.LastLocation;
+			// LastLocation is only the last known fix, with no fresh request. It is null when no
+			// fix exists; a client that isn't connected yet, or failed to, has none either.
+			Android.Locations.Location lastLocation = _locationClient.IsConnected ? _locationClient.LastLocation : null;
 
 			if (lastLocation == null)
 			{

@@ -118,7 +118,7 @@ namespace Frontend.Activities
 			// type gets a plain empty field.
 			if (_question.Type == QuestionType.EditEmail)
 			{
-				answerEditText.InputType = InputTypes.TextVariationEmailAddress;
+				answerEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
 
 				// The email field is prefilled with the first device account name containing '@'.
 				// It is left empty when there is none.

@@ -17,7 +17,8 @@ using static Frontend.Helpers.Consts;
 namespace Frontend.Activities
 {
     /// <summary>
-    /// SingleTask keeps at most one instance in its task; launching it again reuses that instance.
+    /// SingleTask keeps at most one instance in its task; launching it again reuses that instance,
+    /// which is then made anew for the new card.
     /// </summary>
     [Activity(Theme = "@style/Theme.LP", LaunchMode = Android.Content.PM.LaunchMode.SingleTask, ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class ShowCouponActivity : BaseActivity
@@ -65,6 +66,17 @@ namespace Frontend.Activities
             }
 
             ShowCouponDescription();
+        }
+
+        /// <summary>
+        /// SingleTask hands a coupon opened again to this instance; the screen is made anew for the
+        /// new intent's card.
+        /// </summary>
+        protected override void OnNewIntent(Android.Content.Intent intent)
+        {
+            base.OnNewIntent(intent);
+            Intent = intent;
+            Recreate();
         }
 
         protected override void OnResume()

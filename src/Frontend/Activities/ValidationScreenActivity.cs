@@ -218,9 +218,9 @@ namespace Frontend.Activities
                 case 3:
                 {
                     // A menu present that is not bought with points and shows no QR is simply
-                    // closed, with no confirmation sent to the backend. The check dereferences
-                    // _card, so it throws if the card was not found or is not a Present.
-                    if (_shouldShowQrCode || ((_card as Present).IsCardForPoints() || !(_card as Present).IsCardFromMenu()))
+                    // closed, with no confirmation sent to the backend; so is a card that was not
+                    // found or is not a Present.
+                    if (_shouldShowQrCode || (_card is Present && ((_card as Present).IsCardForPoints() || !(_card as Present).IsCardFromMenu())))
                     {
                         LpBackend.Instance.OnClickedDoneButtonOnPresentValidationScreen(Intent.GetIntExtra("CARD_ID", -1));
                     }

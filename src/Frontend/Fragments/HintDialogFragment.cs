@@ -428,11 +428,12 @@ namespace Frontend.Fragments
                     break;
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.PresentScreenPoints:
                     hint = Hint.GetHintByType(BackendLibrary.Backend.ModelFolder.HintType.PresentScreenPoints);
-                    // This case swaps in a different layout. Every view found before this point,
-                    // including textViewText, still belongs to the discarded layout. Only views
-                    // looked up on presentPointsView are actually shown.
+                    // This case swaps in a different layout. Every view found before this point
+                    // still belongs to the discarded layout. Only views looked up on
+                    // presentPointsView, the header included, are actually shown.
                     var presentPointsView = inflater.Inflate(Resource.Layout.HintFragmentLayoutPresentPoints, null);
                     view = presentPointsView;
+                    textViewText = presentPointsView.FindViewById<TextView>(Resource.Id.HintTextViewText);
                    
                     var textViewSideText1 = presentPointsView.FindViewById<TextView>(Resource.Id.HintTextViewSideText1);
                     var imageViewSideText1 = presentPointsView.FindViewById(Resource.Id.HintImageViewSideText1);

@@ -24,8 +24,7 @@ namespace Frontend.Fragments
 		}
 
 		/// <summary>
-		/// Index and count live only in fields; after a restore only the index comes back from the
-		/// bundle, so count stays 0 and no page shows the button.
+		/// Index and count live in fields; after a restore both come back from the bundle.
 		/// </summary>
 		public SlideshowFragment(int index, int count)
 		{
@@ -38,6 +37,7 @@ namespace Frontend.Fragments
 			// The saved index wins over the constructor value so a recreated page keeps its image.
 			if (savedInstanceState != null && savedInstanceState.ContainsKey ("SLIDESHOW_FRAGMENT_ELEMENT_ID")) {
 				_index = savedInstanceState.GetInt ("SLIDESHOW_FRAGMENT_ELEMENT_ID");
+				_count = savedInstanceState.GetInt ("SLIDESHOW_FRAGMENT_COUNT");
 			}
 
 			var root = new RelativeLayout (Activity);
@@ -105,6 +105,7 @@ namespace Frontend.Fragments
 		{
 			base.OnSaveInstanceState (outState);
 			outState.PutInt ("SLIDESHOW_FRAGMENT_ELEMENT_ID", _index);
+			outState.PutInt ("SLIDESHOW_FRAGMENT_COUNT", _count);
 		}
 	}
 

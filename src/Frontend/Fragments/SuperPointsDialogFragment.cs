@@ -65,8 +65,8 @@ namespace Frontend.Fragments
 
 				SetStyle(DialogFragment.StyleNoTitle, 16973833);
 
-				// Paired with OnMessageEndShowing in OnDismiss and in the OK handler. After an OK
-				// click both of those run, so the end notification is sent twice.
+				// Paired with OnMessageEndShowing in OnDismiss, which the OK handler's Dismiss also
+				// reaches.
 				LpBackend.Instance.OnMessageStartShowing(_message.Id);
 			}
 			catch(System.Exception e)
@@ -113,7 +113,6 @@ namespace Frontend.Fragments
 				{
 					if (_message != null)
 					{
-						LpBackend.Instance.OnMessageEndShowing (_message.Id);
 						_message.OkButtonClicked ();
 					} 
 					else 

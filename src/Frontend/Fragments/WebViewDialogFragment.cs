@@ -474,8 +474,12 @@ public class TwitterJavaScriptInterface : Java.Lang.Object, IPrinter
         }
         else
         {
-            _view.Visibility = ViewStates.Visible;
-            _view.FindViewById<ProgressBar>(Resource.Id.ProgressBar1).Visibility = ViewStates.Gone;
+            // The page's script calls this on a thread of its own; views change on the main thread.
+            _view.Post(() =>
+            {
+                _view.Visibility = ViewStates.Visible;
+                _view.FindViewById<ProgressBar>(Resource.Id.ProgressBar1).Visibility = ViewStates.Gone;
+            });
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Frontend.Helpers
         public const String FlagExitApplication = "FLAG_EXIT_APPLICATION";
         public const String ExitAppOnClosingActivity = "EXIT_APP_ON_CLOSING_ACTIVITY";
 
-        public const String FlagWillShowLaterButtonOnPersonalInfo = "FLAG_EXIT_APPLICATION";
+        public const String FlagWillShowLaterButtonOnPersonalInfo = "FLAG_WILL_SHOW_LATER_BUTTON_ON_PERSONAL_INFO";
 
         public const String SumInputActivityDot = "SUM_INPUT_ACTIVITY_DOT";
         public const String SumInputActivityText = "SUM_INPUT_ACTIVITY_TEXT";

@@ -10,14 +10,8 @@ namespace Frontend.Helpers
     /// Supplies only the inner contents of the marker popup; returning null from GetInfoWindow
     /// keeps the default frame.
     /// </summary>
-    class MapsMarkerInfoAdapter : GoogleMap.IInfoWindowAdapter
+    class MapsMarkerInfoAdapter : Java.Lang.Object, GoogleMap.IInfoWindowAdapter
     {
-        public void Dispose()
-        {
-        }
-
-        public System.IntPtr Handle { get; private set; }
-
         public View GetInfoContents(Marker p0)
         {
             LayoutInflater inflater = (LayoutInflater)SyvoTia.Context.GetSystemService(Android.Content.Context.LayoutInflaterService);

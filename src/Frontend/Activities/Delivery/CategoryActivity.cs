@@ -94,7 +94,9 @@ namespace Frontend.Activities.Delivery {
                 var discountBackView = (ImageView)viewHolder.Views[Resource.Id.priceBack];
                 var priceInfoDelivery = (ViewGroup)viewHolder.Views[Resource.Id.priceInfoDelivery];
                 // Grey placeholder until the image has loaded, so a recycled row never shows
-                // another dish's picture.
+                // another dish's picture. Shown again first, since a row whose image failed to
+                // decode hid it.
+                imageView.Visibility = ViewStates.Visible;
                 if (element.PreviewImage.IsLoaded() && element.PreviewImage.image != null) {
                     LoadBitmap(element.Id, element.Version, imageView, element.PreviewImage.image);
                 } else {

@@ -82,6 +82,11 @@ namespace Android.App
             Looper.MainLooper.Post(Host.SettleAfterFinish, 0);
         }
 
+        public void Recreate()
+        {
+            Looper.MainLooper.Post(() => Host.Recreate(this), 0);
+        }
+
         public void StartActivityForResult(Intent intent, int requestCode)
         {
             StartActivity(intent);

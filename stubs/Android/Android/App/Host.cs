@@ -104,6 +104,22 @@ namespace Android.App
             Settle();
         }
 
+        // Destroys the activity and creates one of its class with its intent in its place, as Activity.recreate does.
+        internal static void Recreate(Activity old)
+        {
+            int index = Stack.IndexOf(old);
+            if (index < 0)
+            {
+                return;
+            }
+            old.Destroy();
+            Dialogs.RemoveAll(d => d.OwnerActivity == old);
+            var activity = (Activity)Activator.CreateInstance(old.GetType());
+            activity.Intent = old.Intent;
+            Stack[index] = activity;
+            Settle();
+        }
+
         // Brings the top activity to the front and the others to the back, as after every launch, finish or back.
         internal static void Settle()
         {

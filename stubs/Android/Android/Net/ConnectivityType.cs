@@ -3,6 +3,7 @@ namespace Android.Net
 {
     public enum ConnectivityType
     {
+        Mobile = 0,
         Wifi = 1
     }
 }

@@ -77,6 +77,13 @@ namespace Android.Views
             return (T)FindViewById(id);
         }
 
+        // Runs the action on the main thread, as Android's View.post does.
+        public bool Post(Action action)
+        {
+            Android.OS.Looper.MainLooper.Post(action, 0);
+            return true;
+        }
+
         public bool RequestFocus()
         {
             View old = Host.Focus;

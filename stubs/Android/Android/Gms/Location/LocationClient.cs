@@ -20,6 +20,11 @@ namespace Android.Gms.Location
             get { return _connected ? new Android.Locations.Location("fused") { Latitude = 55.7539, Longitude = 37.6208 } : null; }
         }
 
+        public bool IsConnected
+        {
+            get { return _connected; }
+        }
+
         public void Connect()
         {
             _connected = true;
