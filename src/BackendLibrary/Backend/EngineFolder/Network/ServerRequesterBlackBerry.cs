@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using BackendLibrary.Backend.Logger;
 using Com.Google.LP.Util;
@@ -39,7 +40,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network
         /// Encrypts xmlRequest and posts it. It blocks until a response arrives or a failure
         /// occurs, then returns the decrypted body, or null on failure.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static string SendPOSTRequest(string serverUrl, string xmlRequest)
         {
             LpLogger.LOG_I("ServerRequester is starting to send POST request");
@@ -60,7 +61,8 @@ namespace BackendLibrary.Backend.EngineFolder.Network
                 LpLogger.LOG_I("serverRequester is waiting for response");
                 // The loop guards against spurious wakeups: the caller only leaves once a callback
                 // has cleared the flag. Asynchronous requests ignore Timeout, so a request still
-                // unanswered after it is aborted; its failing callback then wakes the caller.
+                // unanswered after Timeout is aborted here; its failing callback then wakes the
+                // caller.
                 while (isWaitingResponse)
                 {
                     if (!Monitor.Wait(lockerForGettingResponse, request.Timeout))
