@@ -96,7 +96,7 @@ namespace BackendLibrary.Backend.Utils.Messages
                 if (TryToShowHighPriorityMessage(MessageLogicType.PleaseRestartApplication)) return;
                 if (TryToShowHighPriorityMessage(MessageLogicType.ServerPointsOnly)) return;
 
-                var messageNotShown = this.Messages.FirstOrDefault((message1) => !message1.IsShowing && CanShowMessage(message1));
+                var messageNotShown = this.Messages.FirstOrDefault((message) => !message.IsShowing && CanShowMessage(message));
                 if (messageNotShown != null)
                 {
                     ShowMessageIfCan(messageNotShown);
@@ -243,27 +243,27 @@ namespace BackendLibrary.Backend.Utils.Messages
             if (message != null)
             {
                 message.IsShowing = true;
-                BackendLibrary.Backend.EngineFolder.Engine.MessageCenter.IsMessageShowingOrPreparingToShow = true;
+                Engine.MessageCenter.IsMessageShowingOrPreparingToShow = true;
             }
-            BackendLibrary.Backend.EngineFolder.Engine.MessageCenter.IsMessageShowing = true;
+            Engine.MessageCenter.IsMessageShowing = true;
         }
 
         public void OnMessageEndShowing(long messageId)
         {
-            BackendLibrary.Backend.EngineFolder.Engine.MessageCenter.IsMessageShowing = false;
+            Engine.MessageCenter.IsMessageShowing = false;
             Message message = GetMessageById(messageId);
             if (message != null)
             {
                 Messages.Remove(message);
                 message.WasShown = true;
                 message.IsShowing = false;
-                BackendLibrary.Backend.EngineFolder.Engine.MessageCenter.IsMessageShowingOrPreparingToShow = false;
+                Engine.MessageCenter.IsMessageShowingOrPreparingToShow = false;
                 if (message is ServerMessage)
                 {
-                    ServerMessage serverMessage = BackendLibrary.Backend.EngineFolder.Engine.Model.Messages.FirstOrDefault(m => m.Id == messageId);
+                    ServerMessage serverMessage = Engine.Model.Messages.FirstOrDefault(m => m.Id == messageId);
                     if (serverMessage == null) return;
 
-                    BackendLibrary.Backend.EngineFolder.Engine.Model.Messages.Remove(serverMessage);
+                    Engine.Model.Messages.Remove(serverMessage);
                     Engine.ScheduleSaveModelImmediately();
                 }
             }
