@@ -939,7 +939,7 @@ namespace BackendLibrary.Backend.Utils.Messages {
         /// </summary>
         public static void CreateSelectLanguageMessage(string text, List<Language> languages, string positiveButtonText, string negativeButtonText, NegativeButtonClick negativeButtonClick)
         {
-            var languageNames = languages.Select(city => city.Name).ToList();
+            var languageNames = languages.Select(language => language.Name).ToList();
 
             var message = new ApplicationMessage(
                 MessageLogicType.SelectLanguage,
