@@ -87,7 +87,7 @@ namespace BackendLibrary.Backend.Utils
 
         public static bool IsEncoded(string src)
         {
-            return src[0] == '9' && src.IndexOf('.') == -1;
+            return src[0] == EncryptedPrefix && src.IndexOf('.') == -1;
         }
     }
 }
