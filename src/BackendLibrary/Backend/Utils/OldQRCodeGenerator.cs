@@ -80,8 +80,7 @@ namespace BackendLibrary.Backend.Utils
 				{EncodeHintType.ERROR_CORRECTION, ErrorCorrectionLevel.L}
 			};
 			QRCodeWriter qrCodeWriter = new QRCodeWriter();
-            BitMatrix qrCode = qrCodeWriter.encode(qrString, BarcodeFormat.QR_CODE, 300, 300, hints);
-            return qrCode;
+            return qrCodeWriter.encode(qrString, BarcodeFormat.QR_CODE, 300, 300, hints);
         }
     }
 }
