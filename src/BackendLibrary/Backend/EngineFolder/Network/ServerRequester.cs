@@ -67,23 +67,23 @@ namespace BackendLibrary.Backend.EngineFolder.Network
 						throw new LpErrorResponseStatusException("Error status code from server: " + response.StatusCode);
 					}
 
-					byte[] responseI = response.RawBytes;
+					byte[] responseBytes = response.RawBytes;
 
 					// В случае, если ответ от сервера пришел сжатым
-					if (Gzip.IsGzipped(responseI))
+					if (Gzip.IsGzipped(responseBytes))
 					{
-						responseI = Gzip.Decompress(responseI);
+						responseBytes = Gzip.Decompress(responseBytes);
 					}
 
 					if (httpMethod == Method.POST)
 					{
 						// POST replies are decrypted only after decompression, so the order of
 						// these two steps matters.
-						return Util.Decrypt(responseI);
+						return Util.Decrypt(responseBytes);
 					}
 					if (httpMethod == Method.GET)
 					{
-						return responseI;
+						return responseBytes;
 					}
 				}
 				catch (AggregateException e)
@@ -170,9 +170,8 @@ namespace BackendLibrary.Backend.EngineFolder.Network
 			}
 			else
 			{
-				object daddy = await DoRequestAndGetResponce(url, Method.GET, null, timeoutMs);
 				// The "as" cast yields null when the request produced no bytes.
-				response = daddy as byte[];
+				response = await DoRequestAndGetResponce(url, Method.GET, null, timeoutMs) as byte[];
 			}
 
 			return response;
@@ -193,8 +192,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network
 			}
 			else
 			{
-				object daddy = await DoRequestAndGetResponce(serverUrl + request, Method.GET, null, timeoutMs);
-				response = daddy as byte[];
+				response = await DoRequestAndGetResponce(serverUrl + request, Method.GET, null, timeoutMs) as byte[];
 			}
 
 			return response;
@@ -212,8 +210,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network
 			else
 			{
 				// POSTs use a fixed 50 s timeout instead of the 30 s GET default.
-				object daddy = await DoRequestAndGetResponce(Server.GetServerByUrl(Engine.PersistenceFields.ServerUrl).IpUrlPost, Method.POST, request, 50000);
-				response = daddy as string;
+				response = await DoRequestAndGetResponce(Server.GetServerByUrl(Engine.PersistenceFields.ServerUrl).IpUrlPost, Method.POST, request, 50000) as string;
 			}
 
 
