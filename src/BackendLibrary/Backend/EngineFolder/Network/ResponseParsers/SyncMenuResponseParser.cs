@@ -152,13 +152,13 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers {
         /// <summary>
         /// Each zip code is kept as an int. A code that does not fit Int32 fails the whole parse.
         /// </summary>
-        private static List<int> ParseZipCodes(XElement daysElement)
+        private static List<int> ParseZipCodes(XElement zipCodesElement)
         {
             List<int> parsedZipCodes = new List<int>();
 
-            IEnumerable<XElement> days = daysElement.Descendants("zip-code");
+            IEnumerable<XElement> zipCodes = zipCodesElement.Descendants("zip-code");
 
-            parsedZipCodes.AddRange(days.Select(element => Convert.ToInt32(element.Attribute("value").Value)));
+            parsedZipCodes.AddRange(zipCodes.Select(element => Convert.ToInt32(element.Attribute("value").Value)));
 
             return parsedZipCodes;
         }
@@ -367,7 +367,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers {
 					}
 				
 					var offer = new Offer(id, version, previewTxt, shortDescriptionText, offerDetails, priority, categoryId, expirationDate, offerButtonOpenUrl, offerButtonCall);
-					return new MenuCard((Coupon)offer);
+					return new MenuCard(offer);
 				}
 				case "present": {
 					ValidationInformation validationInformation;
@@ -410,7 +410,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers {
 					}
 				
 					var present = new Present(id, version, previewTxt, shortDescriptionText, offerDetails, priority, validationInformation, couponPrice, categoryId, expirationDate, moveToHidden, priceText, digitalValidationCode, hasCountDown, priceVisible, qrCodeString);
-					return new MenuCard((Coupon)present);
+					return new MenuCard(present);
 				}
 			}
             return null;
