@@ -22,13 +22,11 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers
         /// </summary>
         public static PhoneConfirmation ParsePhoneConfirmation(XElement element)
         {
-            var pc = new PhoneConfirmation {
+            return new PhoneConfirmation {
                 IsRequired = Convert.ToBoolean(element.Attribute("required").Value),
                 IsConfirmed = Convert.ToBoolean(element.Attribute("is-confirmed").Value),
                 TextWhyConfirm = element.Descendants("text-why-confirm").First().Value
             };
-
-            return pc;
         }
 
         /// <summary>
