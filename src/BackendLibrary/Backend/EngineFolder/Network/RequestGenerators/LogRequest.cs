@@ -37,8 +37,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network.RequestGenerators
                     writer.WriteCData(entry);
                     writer.WriteEndElement();
                 }
-                string result = sb.ToString().Replace("utf-16", "utf-8");
-                return result;
+                return sb.ToString().Replace("utf-16", "utf-8");
             }
             catch (Exception e)
             {
@@ -107,8 +106,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network.RequestGenerators
                     writer.WriteEndElement();
                     writer.Close();
                 }
-                string result = sb.ToString().Replace("utf-16", "utf-8");
-                return result;
+                return sb.ToString().Replace("utf-16", "utf-8");
             }
             catch (Exception e)
             {
