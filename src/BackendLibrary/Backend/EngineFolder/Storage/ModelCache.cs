@@ -143,8 +143,7 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 		public static string GetLastClientId()
 		{
 			var objectRaw = Cache.LoadObject(ClientIdFileName, typeof(string));
-			string clientId = Crypto.LpDecryptString(objectRaw as string);
-			return clientId;
+			return Crypto.LpDecryptString(objectRaw as string);
 		}
 
 		public static void DeleteClientId()
