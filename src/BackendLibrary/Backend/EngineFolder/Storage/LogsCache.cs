@@ -85,8 +85,6 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 		{
 			try
 			{
-				LpCrashLog lpCrashLog = null;
-
 				string path;
 
 				path = GetAndroidCrashLogsPath();
@@ -126,8 +124,7 @@ namespace BackendLibrary.Backend.EngineFolder.Storage
 
 				// The isolated-storage copy is used when the external copy is missing.
 				if (!Cache.FileExists(ComposeCrashLogBoxFilename())) return null;
-				lpCrashLog = LoadCrashLogsFromFile(ComposeCrashLogBoxFilename());
-				return lpCrashLog;
+				return LoadCrashLogsFromFile(ComposeCrashLogBoxFilename());
 			}
 			catch (Exception e)
 			{
