@@ -91,9 +91,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers {
                 {
                     var delivery_zipcodes = xdoc.Descendants("delivery-accepted-zip-codes").First();
 
-                    var parsedDeliveryZipCodes = ParseZipCodes(delivery_zipcodes);
-
-                    response.Menu.ZipCodes = parsedDeliveryZipCodes;
+                    response.Menu.ZipCodes = ParseZipCodes(delivery_zipcodes);
                 }
 
                 if (xdoc.Descendants("delivery-price").Any())
