@@ -13,16 +13,16 @@ namespace BackendLibrary.Backend.EngineFolder.Network.RequestGenerators
     public class PhoneConfirmationFinalRequest : Request
     {
         /// <summary>
-        /// The parameter named phone is written as the user-entered confirmation code attribute,
-        /// not as a phone number.
+        /// The code the user entered from the SMS is sent as the user-entered-confirmation-code
+        /// attribute.
         /// </summary>
-        public static string Generate(string phone)
+        public static string Generate(string code)
         {
             var stringBuilder = new StringBuilder();
             using (var writer = XmlWriter.Create(stringBuilder))
             {
                 StartRequest(writer, "confirm-phone");
-                writer.WriteAttributeString("user-entered-confirmation-code", phone);
+                writer.WriteAttributeString("user-entered-confirmation-code", code);
                 // Close flushes the writer into the builder before ToString is read.
                 writer.Close();
             }
