@@ -22,13 +22,13 @@ namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers {
         /// </summary>
         private static SyncMenuResponse response;
 
-        public static SyncMenuResponse Parse(string request)
+        public static SyncMenuResponse Parse(string inputXml)
         {
             try
             {
                 response = new SyncMenuResponse();
 
-                var xdoc = XDocument.Load(new StringReader(request));
+                var xdoc = XDocument.Load(new StringReader(inputXml));
 
                 if (xdoc.Root == null)
                     return null;
