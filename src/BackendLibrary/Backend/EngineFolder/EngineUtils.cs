@@ -33,8 +33,7 @@ namespace BackendLibrary.Backend.EngineFolder
             get
             {
                 // Milliseconds since the Unix epoch in UTC, cut to a whole number by the cast.
-                TimeSpan ts = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0));
-                return (long)ts.TotalMilliseconds;
+                return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalMilliseconds;
             }
 
         }
@@ -48,8 +47,7 @@ namespace BackendLibrary.Backend.EngineFolder
             {
                 // Same epoch difference as CurrentTimestampMilis but in whole seconds, for example
                 // 1500 ms gives 1.
-                TimeSpan ts = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0));
-                return (long)ts.TotalSeconds;
+                return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds;
             }
         }
 
