@@ -295,11 +295,9 @@ namespace BackendLibrary.Backend.EngineFolder
             Engine.DoNotAskUserAboutPromoCodeAnymore = false;
             StopEngineAndSendEmergencyLogIfNeeded("Full isolated storage");
 
-            var deleteModel = true;
-            var deletePersFields = true;
             // Positional arguments: model, card images, section images, logs, persistence fields,
             // crash logs.
-            DeleteFilesInCache(deleteModel, true, true, false, deletePersFields, false);
+            DeleteFilesInCache(true, true, true, false, true, false);
 
             ApplicationMessage.CreateLowSpaceMessage();
         }
@@ -312,10 +310,9 @@ namespace BackendLibrary.Backend.EngineFolder
             StopEngineAndSendEmergencyLogIfNeeded("Engine can't start or init: "+ exception.Message);
             Engine.DoNotAskUserAboutPromoCodeAnymore = false;
 
-            var deletePersFields = true;
             // Positional order is model, card images, section images, logs, persistence fields,
             // crash logs, so logs and persistence fields are deleted and crash logs kept.
-            DeleteFilesInCache(true, true, true, deletePersFields, true, false);
+            DeleteFilesInCache(true, true, true, true, true, false);
 
             if (Engine.IsInitialLoading()) {
                 LpBackend.Instance.Frontend.ShowFirstLaunchFuckUp(I18N.FAILED_FIRST_LAUNCH);
@@ -332,11 +329,9 @@ namespace BackendLibrary.Backend.EngineFolder
             // Passing no log means no crash log is sent for a debug clear.
             StopEngineAndSendEmergencyLogIfNeeded();
 
-            var deleteModel = true;
-            var deletePersFields = true;
-            // Positional order puts deletePersFields into the logs slot, so logs are deleted and
-            // persistence fields kept.
-            DeleteFilesInCache(deleteModel, true, true, deletePersFields, false, false);
+            // Positional order is model, card images, section images, logs, persistence fields,
+            // crash logs, so logs are deleted and persistence fields kept.
+            DeleteFilesInCache(true, true, true, true, false, false);
 
             Storage.Cache.DeleteFile("EngineInitializationsCount");
             Storage.Cache.DeleteFile("EngineSuccessfullyStartsCount");
