@@ -33,10 +33,9 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
 				var startTimestamp = EngineUtils.CurrentTimestampMilis;
 				LpLogger.TaskWasStarted(ToString(), startTimestamp);
 
-				string request = ChangeCityRequest.Generate();
 				// .Result blocks and wraps request failures in an AggregateException, which is
 				// unwrapped below.
-				var response = ServerRequester.SendPostRequest(request).Result;
+				var response = ServerRequester.SendPostRequest(ChangeCityRequest.Generate()).Result;
 				if (response == null)
 				{
 					throw new LpNoResponseException("No response for " + ToString());

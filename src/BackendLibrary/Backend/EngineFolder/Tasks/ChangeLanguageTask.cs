@@ -27,10 +27,9 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
 				var startTimestamp = EngineUtils.CurrentTimestampMilis;
 				LpLogger.TaskWasStarted(ToString(), startTimestamp);
 
-				string request = ChangeLanguageRequest.Generate();
 				// Errors from .Result arrive as an AggregateException and are wrapped by the
 				// general handler below.
-				var response = ServerRequester.SendPostRequest(request).Result;
+				var response = ServerRequester.SendPostRequest(ChangeLanguageRequest.Generate()).Result;
 				if (response == null)
 				{
 					throw new LpNoResponseException("No response for " + ToString());

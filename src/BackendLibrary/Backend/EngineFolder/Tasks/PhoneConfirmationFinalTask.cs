@@ -37,9 +37,8 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                 LpLogger.TaskWasStarted(ToString(), takStartTime);
 
                 //send request and get response
-                string request = Network.RequestGenerators.PhoneConfirmationFinalRequest.Generate(_code);
                 // Blocks this worker thread until the request finishes.
-                Response response = ServerRequester.SendPostRequest(request).Result;
+                Response response = ServerRequester.SendPostRequest(Network.RequestGenerators.PhoneConfirmationFinalRequest.Generate(_code)).Result;
 
                 if (response == null)
                     throw new LpNoResponseException("No response for PhoneConfirmationFinalTask");

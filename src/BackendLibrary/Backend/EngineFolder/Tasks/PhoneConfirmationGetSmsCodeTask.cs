@@ -36,9 +36,8 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                 LpLogger.TaskWasStarted(ToString(), takStartTime);
 
                 //send request and get response
-                string request = Network.RequestGenerators.PhoneConfirmationGetSmsCodeRequest.Generate(_phone);
                 // Waits on the send synchronously; this task runs off the UI thread.
-                Response response = ServerRequester.SendPostRequest(request).Result;
+                Response response = ServerRequester.SendPostRequest(Network.RequestGenerators.PhoneConfirmationGetSmsCodeRequest.Generate(_phone)).Result;
 
                 if (response == null)
                     throw new LpNoResponseException("No response for PhoneConfirmationGetSmsCodeTask");

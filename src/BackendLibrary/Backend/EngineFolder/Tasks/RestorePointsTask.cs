@@ -49,9 +49,7 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                     return;
                 }
 
-                var requestBody = RestorePointsRequest.Generate(_email, _phone);
-
-                Response response = ServerRequester.SendPostRequest(requestBody).Result;
+                Response response = ServerRequester.SendPostRequest(RestorePointsRequest.Generate(_email, _phone)).Result;
                 if (response == null)
                     throw new LpNoResponseException("No response for register");
 

@@ -25,9 +25,8 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                 }
                 long timestampOnStart = EngineUtils.CurrentTimestampMilis;
                 LpLogger.TaskWasStarted(ToString(), timestampOnStart);
-				string request = AddDeliveryOrderRequest.Generate();
                 // Blocks this worker thread until the POST completes.
-                Response response = ServerRequester.SendPostRequest(request).Result;
+                Response response = ServerRequester.SendPostRequest(AddDeliveryOrderRequest.Generate()).Result;
                 if (response == null)
                 {
                     throw new LpNoResponseException("No response for AddDeliveryOrder");

@@ -34,8 +34,7 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                 }
                 long timestampOnStart = EngineUtils.CurrentTimestampMilis;
                 LpLogger.TaskWasStarted(ToString(), timestampOnStart);
-                string request = SyncMenuRequest.Generate();
-                Response response = ServerRequester.SendPostRequest(request).Result;
+                Response response = ServerRequester.SendPostRequest(SyncMenuRequest.Generate()).Result;
                 if (response == null)
                 {
                     throw new LpNoResponseException("No response for register");
