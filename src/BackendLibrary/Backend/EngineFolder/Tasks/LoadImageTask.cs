@@ -42,32 +42,26 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                         TaskDispatcher.Instance().AddBabushkaPriorityTask(new UpdatePreviewImageTask(card));
                         break;
                     case LPImageType.CardImage:
-                        Card card2 = Engine.Model.GetCard(_image.CardId);
-                        LpBackend.Instance.Frontend.OnCouponImageLoaded(card2);
+                        LpBackend.Instance.Frontend.OnCouponImageLoaded(Engine.Model.GetCard(_image.CardId));
                         break;
                     case LPImageType.ParentSection:
                     case LPImageType.ChildSection:
                         LpBackend.Instance.Frontend.UpdateMainScreen();
                         break;
                     case LPImageType.MenuCategoryImage:
-                        var category = ModelFolder.MenuCategory.FindCategoryById(_image.MenuCategoryId);
-                        LpBackend.Instance.Frontend.UpdateCategoryPreviewImage(category);
+                        LpBackend.Instance.Frontend.UpdateCategoryPreviewImage(ModelFolder.MenuCategory.FindCategoryById(_image.MenuCategoryId));
                         break;
                     case LPImageType.MenuItemImagePreview:
-                        var menuCardPreview = Engine.Model.Menu.FindMenuItemById(_image.MenuItemId);
-                        LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(menuCardPreview);
+                        LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(Engine.Model.Menu.FindMenuItemById(_image.MenuItemId));
                         break;
                     case LPImageType.MenuItemImageBig:
-                        var menuCardBig = Engine.Model.Menu.FindMenuItemById(_image.MenuItemId);
-                        LpBackend.Instance.Frontend.UpdateMenuItemBigImage(menuCardBig);
+                        LpBackend.Instance.Frontend.UpdateMenuItemBigImage(Engine.Model.Menu.FindMenuItemById(_image.MenuItemId));
                         break;
                     case LPImageType.MenuCardPreview:
-                        var menuCardPreview2 = Engine.Model.Menu.FindMenuItemById(_image.MenuItemId);
-                        LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(menuCardPreview2);
+                        LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(Engine.Model.Menu.FindMenuItemById(_image.MenuItemId));
                         break;
                     case LPImageType.MenuCardBig:
-                        var menuCardBig2 = Engine.Model.Menu.FindMenuItemById(_image.MenuItemId);
-                        LpBackend.Instance.Frontend.UpdateMenuItemBigImage(menuCardBig2);
+                        LpBackend.Instance.Frontend.UpdateMenuItemBigImage(Engine.Model.Menu.FindMenuItemById(_image.MenuItemId));
                         break;
                 }
             }
