@@ -67,7 +67,7 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
 
         /// <summary>
         /// Sends the request and returns the reply, which must be of type T. An "error" reply is
-        /// unexpected too; the worker hands it to FailEventsHandler.OnErrorResponseCame.
+        /// unexpected too; the worker hands it to FailEventsHandler by its error type.
         /// </summary>
         protected T Send<T>(string request) where T : Response
         {
