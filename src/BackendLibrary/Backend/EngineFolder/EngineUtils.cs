@@ -1,18 +1,13 @@
 using System;
 using BackendLibrary.Backend.EngineFolder.Network;
 using BackendLibrary.Backend.EngineFolder.Network.Responses;
-using BackendLibrary.Backend.EngineFolder.Processors;
 using BackendLibrary.Backend.EngineFolder.Tasks;
 using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.Logger;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
-using BackendLibrary.Backend.Utils.Exceptions;
 using BackendLibrary.Utils.i18n;
-using UtilsLibrary.Extensions;
-using BackendLibrary.utils.logger;
 
-using Com.Google.LP.Backend.RequestPinger;
 using System.Threading;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.Backend.EngineFolder.Storage;

@@ -7,7 +7,6 @@ using BackendLibrary.Backend.EngineFolder.Storage;
 using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.Logger;
 using BackendLibrary.Backend.ModelFolder;
-using BackendLibrary.Backend.Service.SafeBridge;
 using BackendLibrary.Backend.Utils;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.Utils.i18n;

@@ -4,7 +4,6 @@ using BackendLibrary.Backend.EngineFolder.Network.RequestGenerators;
 using BackendLibrary.Backend.EngineFolder.Network.Responses;
 using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.Logger;
-using BackendLibrary.Backend.Service.SafeBridge;
 using BackendLibrary.Backend.Utils;
 
 namespace BackendLibrary.Backend.EngineFolder.Tasks

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using BackendLibrary.Backend.EngineFolder.Logic;
 using BackendLibrary.Backend.EngineFolder.Network;
 using BackendLibrary.Backend.EngineFolder.Network.RequestGenerators;
 using BackendLibrary.Backend.EngineFolder.Network.Responses;
