@@ -130,8 +130,7 @@ namespace BackendLibrary.Backend.EngineFolder
                 // step.
                 lock (ModelFolder.Model.Lock)
                 {
-                    var shownCards = Engine.Model.ShownCards;
-                    shownCards.RemoveAll(card =>
+                    Engine.Model.ShownCards.RemoveAll(card =>
                     {
                         if (card is Present) {
                             if(((card as Present).ExpirationTimestamp) != 0 && ((card as Present).ExpirationTimestamp < CorrectedCurrentTimestamp)) {
