@@ -43,7 +43,7 @@ namespace BackendLibrary.Backend.Blackbox
 			// FirstOrDefault gives 0 when no CARD_ID option is present, so the event value becomes
 			// 0.
 			var cardId = analyticsOptions.Where(option => option.Key == AnalyticsOption.CardId).Select(option => (int)option.Value).FirstOrDefault();
-			var tracker = EasyTracker.GetInstance(SyvoTia.Context); ;
+			var tracker = EasyTracker.GetInstance(SyvoTia.Context);
 			tracker.Set(Fields.ScreenName, screen.ToString());
 			// The screen name is set on the tracker before the app view so the view is reported
 			// under this screen.
