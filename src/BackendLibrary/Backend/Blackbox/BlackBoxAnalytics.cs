@@ -5,7 +5,6 @@ using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.Utils.Messages;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 
 namespace BackendLibrary.Backend.Blackbox
@@ -90,8 +89,6 @@ namespace BackendLibrary.Backend.Blackbox
 			options.AddRange(analyticsOptions);
 
 			AddRecord(options.ToArray());
-
-			var msgText = options.Where(option => option.Key == AnalyticsOption.Text).Select(option => (string)option.Value).FirstOrDefault();
 		}
 
 		public void MESSAGE_CLOSED(MessageLogicType type, params AnalyticsOption[] analyticsOptions)
