@@ -168,20 +168,18 @@ namespace BackendLibrary.Backend.Blackbox
 		/// Builds one record such as "{{", "TIME :: 1700000000000", "ACTION :: SCREEN_OPENED",
 		/// "SCREEN_TYPE :: Main", "}}", each on its own line, with options in the order given.
 		/// </summary>
-		private void AddRecord(params AnalyticsOption[] records)
+		private void AddRecord(params AnalyticsOption[] options)
 		{
 			var builder = new StringBuilder();
 			builder.AppendLine("{{");
 			builder.AppendLine("TIME :: " + EngineUtils.CurrentTimestampMilis);
-			foreach (var option in records)
+			foreach (var option in options)
 			{
 				builder.AppendLine(option.Key + " :: " + option.Value);
 			}
 			builder.AppendLine("}}");
 
-			var record = builder.ToString();
-
-			AppendRecord(record);
+			AppendRecord(builder.ToString());
 		}
 
 		public void AppendRecord(string record)
@@ -206,8 +204,7 @@ namespace BackendLibrary.Backend.Blackbox
 		{
 			lock (lock_)
 			{
-				var result = LogsCache.DumpBlackBox(_recordsList);
-				if (result)
+				if (LogsCache.DumpBlackBox(_recordsList))
 				{
 					_recordsList = new List<BlackBoxRecord>();
 				}
