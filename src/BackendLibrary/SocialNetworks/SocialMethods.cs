@@ -13,8 +13,8 @@ namespace BackendLibrary.SocialNetworks
     public static class SocialMethods
     {
         /// <summary>
-        /// From SOCIAL_NETWORKS_URL; without it the LP server's address, whose stand-in serves the
-        /// networks too.
+        /// From SOCIAL_NETWORKS_URL; without it the LP server's address, which serves the networks
+        /// too.
         /// </summary>
         public static readonly string NetworksUrl =
             Environment.GetEnvironmentVariable("SOCIAL_NETWORKS_URL") ?? Server.RELEASE_SERVER.UrlGet;
