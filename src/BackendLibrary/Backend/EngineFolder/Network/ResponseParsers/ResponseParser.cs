@@ -7,8 +7,6 @@ using BackendLibrary.Backend.Logger;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
-using BackendLibrary.Backend.ModelFolder.Cards.Events;
-using BackendLibrary.Backend.ModelFolder.Cards.Stamps;
 using BackendLibrary.Backend.ModelFolder.Internal;
 
 namespace BackendLibrary.Backend.EngineFolder.Network.ResponseParsers
