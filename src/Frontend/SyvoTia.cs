@@ -528,9 +528,7 @@ namespace Frontend
 
         public static void MakeCallToTechSupport()
         {
-            string phoneToCall = LpBackend.Instance.TechSupportPhoneToCall;
-
-            LpBackend.Instance.Frontend.MakeCall(phoneToCall);
+            LpBackend.Instance.Frontend.MakeCall(LpBackend.Instance.TechSupportPhoneToCall);
         }
 
         public void OpenUrl(string url, bool openInFullBrowser)
@@ -657,7 +655,7 @@ namespace Frontend
                     if (GooglePlayServicesUtil.IsUserRecoverableError(statusCode))
                     {
                         Message msg = new Message();
-                        msg.Arg1 = (int)BaseActivity.MessageType.ShowUserRecoverableGpsErrorDialog;
+                        msg.Arg1 = BaseActivity.MessageType.ShowUserRecoverableGpsErrorDialog;
                         msg.Arg2 = statusCode;
 
                         ((BaseActivity)Context).Handler.SendMessage(msg);
@@ -1197,8 +1195,7 @@ namespace Frontend
             // Flags are printed only when the activity has an intent.
             if (activity.Intent != null)
             {
-                var flags = activity.Intent.Flags;
-                sb.Append("     ").Append("Flags: ").Append(flags).Append(Environment.NewLine);
+                sb.Append("     ").Append("Flags: ").Append(activity.Intent.Flags).Append(Environment.NewLine);
             }
 
             if (activity.Intent != null && activity.Intent.Extras != null && !activity.Intent.Extras.IsEmpty)
@@ -1283,8 +1280,7 @@ namespace Frontend
 
         public bool IsNativeAppExist(SocialNetworks.SocialAccount.SocialNetworkType type)
         {
-            SocialHelper helper = new SocialHelper(type);
-            return helper.IsNativeApplicationExist();
+            return new SocialHelper(type).IsNativeApplicationExist();
         }
 
         public void SocialNetworkLogin(SocialNetworks.SocialAccount.SocialNetworkType type, InviteFriendCard card)
