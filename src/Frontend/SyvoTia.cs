@@ -442,9 +442,6 @@ namespace Frontend
             {
                 (Context as Activity).Finish();
             }
-            else if (Context is ShowCouponActivity && present.IsCardFromMenu())
-            {
-            }
         }
 
         public void ShowOfferScreen(Offer offer)
