@@ -103,7 +103,6 @@ namespace Frontend
                 if (context != null)
                 {
                     var phone = (TelephonyManager) context.GetSystemService(Context.TelephonyService);
-                    Exception exception = null;
                     var imei1 = "";
                     var imei2 = "";
                     try
@@ -128,8 +127,7 @@ namespace Frontend
                     catch (Exception e)
                     {
                         // If slot 1 fails after slot 0 succeeded, the first id is still kept.
-                        exception = e;
-                        LpLogger.LOG_W(" Can't get imeis cause caught exeption ", exception);
+                        LpLogger.LOG_W(" Can't get imeis cause caught exeption ", e);
                     }
 
                     // Empty values are skipped, so the list holds zero, one or two entries.
