@@ -84,16 +84,16 @@ namespace Frontend.Helpers
                 return false;
             }
 
-            var type = GetPackageName();
+            var packageName = GetPackageName();
             // A network type without a mapped package can never be detected as installed.
-            if (string.IsNullOrEmpty(type))
+            if (string.IsNullOrEmpty(packageName))
             {
                 return false;
             }
 
             // Matches by substring of the lower-cased package name, so any installed package whose
             // name contains this id also counts as the native app.
-            if (resInfo.Any(info => info.ActivityInfo.PackageName.ToLower().Contains(type)))
+            if (resInfo.Any(info => info.ActivityInfo.PackageName.ToLower().Contains(packageName)))
             {
                 LpLogger.LOG_I("Detecting native social app: " + GetPackageName());
                 return true;
@@ -129,8 +129,7 @@ namespace Frontend.Helpers
             }
             // For an unmapped network type the intent stays null and is passed to StartActivity
             // unchanged when the button is pressed.
-            var lMessage = new Message.PositiveButtonClick(() => { SyvoTia.Context.StartActivity(marketIntent); });
-            return lMessage;
+            return new Message.PositiveButtonClick(() => { SyvoTia.Context.StartActivity(marketIntent); });
         }
 
         /// <summary>
@@ -196,13 +195,13 @@ namespace Frontend.Helpers
             var accounts = manager.GetAccountsByType(this.VkontakteAppLink);
             if (accounts != null && accounts.Length > 0)
             {
-                var lArr = accounts[0].Name.Split(' ');
+                var nameParts = accounts[0].Name.Split(' ');
                 // The name is used only when it splits into exactly two space-separated parts; a
                 // single word or three or more parts leave first and last name unchanged.
-                if (lArr.Length == 2)
+                if (nameParts.Length == 2)
                 {
-                    Engine.Model.VkontakteAccount.FirstName = lArr[0];
-                    Engine.Model.VkontakteAccount.LastName = lArr[1];
+                    Engine.Model.VkontakteAccount.FirstName = nameParts[0];
+                    Engine.Model.VkontakteAccount.LastName = nameParts[1];
                 }
             }
         }
