@@ -196,7 +196,7 @@ namespace Frontend.Helpers
                     {
                         // Type 1 keeps card previews apart from section headers (type 2) in the
                         // shared cache even when ids match.
-                        LoadBitmap(1, card.Id, card.Version, viewHolder1.Icon, card.PreviewImage.image);
+                        LoadBitmap(Consts.BitmapCacheType.Preview, card.Id, card.Version, viewHolder1.Icon, card.PreviewImage.image);
                         viewHolder1.Icon.Visibility = ViewStates.Visible;
                     }
                     else
@@ -327,7 +327,7 @@ namespace Frontend.Helpers
                     var headerImage = section.HeaderImage;
                     if (headerImage != null)
                     {
-                        LoadBitmap(2, section.Id, section.Version, viewHolder.SectionImage, headerImage.image);
+                        LoadBitmap(Consts.BitmapCacheType.Section, section.Id, section.Version, viewHolder.SectionImage, headerImage.image);
                     }
                     else
                     {
