@@ -150,7 +150,7 @@ namespace Frontend.Helpers
 
                 // Read back from the tag for both fresh and reused rows, so a recycled row keeps
                 // the holder it was built with.
-                var viewHolder1 = (ChildViewHolder) convertView.GetTag(Resource.Id.tag);
+                var holder = (ChildViewHolder) convertView.GetTag(Resource.Id.tag);
 
                 // Filling preview with card content
                 var card = _sections[groupPosition].Cards[childPosition];
@@ -162,46 +162,46 @@ namespace Frontend.Helpers
 
                     if (card is BackendLibrary.Backend.ModelFolder.Cards.Coupons.Present)
                     {
-                        viewHolder1.BottomLayout.Visibility = ViewStates.Visible;
+                        holder.BottomLayout.Visibility = ViewStates.Visible;
 
                         // Overwritten by the out parameter below; the initial value is never used.
                         var showCoin = true;
 
-                        viewHolder1.CouponPrice.Text = (card as BackendLibrary.Backend.ModelFolder.Cards.Coupons.Present).GetPriceTextToShow(out showCoin);
-                        viewHolder1.CouponCoin.Visibility = (showCoin ? ViewStates.Visible : ViewStates.Gone);
+                        holder.CouponPrice.Text = (card as BackendLibrary.Backend.ModelFolder.Cards.Coupons.Present).GetPriceTextToShow(out showCoin);
+                        holder.CouponCoin.Visibility = (showCoin ? ViewStates.Visible : ViewStates.Gone);
                         // The feature flag wins over the price text set above and hides the whole
                         // bottom row.
                         if (LpBackend.Instance.IsFeatureActive("hide_points_everywhere"))
                         {
-                            viewHolder1.BottomLayout.Visibility = ViewStates.Gone;
+                            holder.BottomLayout.Visibility = ViewStates.Gone;
                         }
                     }
                     else
                     {
-                        viewHolder1.BottomLayout.Visibility = ViewStates.Gone;
+                        holder.BottomLayout.Visibility = ViewStates.Gone;
                     }
                     // Every branch sets visibility explicitly because a recycled row may still
                     // show the previous card's state.
                     if (card.PreviewText != null)
                     {
-                        viewHolder1.TopText.Text = card.PreviewText;
-                        viewHolder1.TopText.Visibility = ViewStates.Visible;
+                        holder.TopText.Text = card.PreviewText;
+                        holder.TopText.Visibility = ViewStates.Visible;
                     }
                     else
                     {
-                        viewHolder1.TopText.Visibility = ViewStates.Invisible;
+                        holder.TopText.Visibility = ViewStates.Invisible;
                     }
-                    var bitmap = card.PreviewImage.image;
-                    if (bitmap != null)
+                    var imageBytes = card.PreviewImage.image;
+                    if (imageBytes != null)
                     {
                         // Type 1 keeps card previews apart from section headers (type 2) in the
                         // shared cache even when ids match.
-                        LoadBitmap(Consts.BitmapCacheType.Preview, card.Id, card.Version, viewHolder1.Icon, card.PreviewImage.image);
-                        viewHolder1.Icon.Visibility = ViewStates.Visible;
+                        LoadBitmap(Consts.BitmapCacheType.Preview, card.Id, card.Version, holder.Icon, card.PreviewImage.image);
+                        holder.Icon.Visibility = ViewStates.Visible;
                     }
                     else
                     {
-                        viewHolder1.Icon.Visibility = ViewStates.Invisible;
+                        holder.Icon.Visibility = ViewStates.Invisible;
                     }
                 }
                 else
@@ -351,18 +351,18 @@ namespace Frontend.Helpers
                         var bitmap = viewHolder.ArrowImageExpandedBitmap;
                         if (bitmap == null)
                         {
-                            Bitmap bmpOriginal1 = BitmapFactory.DecodeByteArray((section as ChildSection).ArrowImage.image, 0,
+                            Bitmap bmpOriginal = BitmapFactory.DecodeByteArray((section as ChildSection).ArrowImage.image, 0,
                                                                                 (section as ChildSection).ArrowImage.image.Length);
-                            Matrix matrix1 = new Matrix();
+                            Matrix matrix = new Matrix();
                             // Expanded and collapsed arrows come from the same source image,
                             // rotated -90 and +90 degrees.
-                            matrix1.PostRotate(-90);
-                            bitmap = Bitmap.CreateBitmap(bmpOriginal1, 0, 0, bmpOriginal1.Width, bmpOriginal1.Height, matrix1, true);
+                            matrix.PostRotate(-90);
+                            bitmap = Bitmap.CreateBitmap(bmpOriginal, 0, 0, bmpOriginal.Width, bmpOriginal.Height, matrix, true);
                             // The source is freed once the rotated copy exists; only the copy is
                             // kept in the holder.
-                            if (!bmpOriginal1.IsRecycled)
+                            if (!bmpOriginal.IsRecycled)
                             {
-                                bmpOriginal1.Recycle();
+                                bmpOriginal.Recycle();
                             }
                             viewHolder.ArrowImageExpandedBitmap = bitmap;
                         }
@@ -373,14 +373,14 @@ namespace Frontend.Helpers
                         var bitmap = viewHolder.ArrowImageUnExpandedBitmap;
                         if (bitmap == null)
                         {
-                            Bitmap bmpOriginal1 = BitmapFactory.DecodeByteArray((section as ChildSection).ArrowImage.image, 0,
+                            Bitmap bmpOriginal = BitmapFactory.DecodeByteArray((section as ChildSection).ArrowImage.image, 0,
                                                                                 (section as ChildSection).ArrowImage.image.Length);
-                            Matrix matrix1 = new Matrix();
-                            matrix1.PostRotate(90);
-                            bitmap = Bitmap.CreateBitmap(bmpOriginal1, 0, 0, bmpOriginal1.Width, bmpOriginal1.Height, matrix1, true);
-                            if (!bmpOriginal1.IsRecycled)
+                            Matrix matrix = new Matrix();
+                            matrix.PostRotate(90);
+                            bitmap = Bitmap.CreateBitmap(bmpOriginal, 0, 0, bmpOriginal.Width, bmpOriginal.Height, matrix, true);
+                            if (!bmpOriginal.IsRecycled)
                             {
-                                bmpOriginal1.Recycle();
+                                bmpOriginal.Recycle();
                             }
                             viewHolder.ArrowImageUnExpandedBitmap = bitmap;
                         }
