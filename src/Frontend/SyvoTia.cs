@@ -978,10 +978,10 @@ namespace Frontend
 
         public static void ShowConnectionSettingsScreen()
         {
-            Intent intentOpenBluetoothSettings = new Intent();
-            intentOpenBluetoothSettings.SetAction(Android.Provider.Settings.ActionWirelessSettings);
+            Intent intentOpenWirelessSettings = new Intent();
+            intentOpenWirelessSettings.SetAction(Android.Provider.Settings.ActionWirelessSettings);
 
-            SyvoTia.Context.StartActivity(intentOpenBluetoothSettings);
+            SyvoTia.Context.StartActivity(intentOpenWirelessSettings);
         }
 
         #region image helpers
