@@ -76,9 +76,7 @@ namespace Frontend.Activities
 
             // A missing extra gives -1. GetCard's result may be null, and the type 3 branch checks
             // for that.
-            var cardId = this.Intent.GetIntExtra("CARD_ID", -1);
-
-            _card = LpBackend.Instance.GetCard(cardId);
+            _card = LpBackend.Instance.GetCard(this.Intent.GetIntExtra("CARD_ID", -1));
 
             _validationType = this.Intent.GetIntExtra("VALIDATION_TYPE", -1);
 
@@ -133,22 +131,21 @@ namespace Frontend.Activities
             switch (_validationType)
             {
 
-                case 1:
+                case Consts.ValidationCardType.BONUS_CARD:
                     break;
 
-                case 6:
+                case Consts.ValidationCardType.SHOW_MARKET_QR_CODE:
                     _main.SetBackgroundColor(new Color(255, 255, 255, 255));
                     break;
 
-                case 3:
+                case Consts.ValidationCardType.PRESENT:
 
                     // The cast assumes every type 3 card is a Present. Any other card type throws
                     // here.
                     if(_card != null)
                     {
                         var coupon = (Present)_card;
-                        var img = FindViewById<ImageView>(Resource.Id.validation_screen_card_image);
-                        img.Visibility = ViewStates.Gone;
+                        FindViewById<ImageView>(Resource.Id.validation_screen_card_image).Visibility = ViewStates.Gone;
                         // Without a digital code, the coupon's own image and texts fill the
                         // screen. With one, only the title is replaced, because the main text
                         // block is hidden.
@@ -167,24 +164,21 @@ namespace Frontend.Activities
 
                     break;
 
-                case 4:
+                case Consts.ValidationCardType.PAY_WITH_POINTS:
 
                     // This reads the same CARD_ID extra as _card and looks the card up again. It
                     // does not require the card to be a Present.
-                    var scratchCardId = this.Intent.GetIntExtra("CARD_ID", -1);
-
-                    var card = LpBackend.Instance.GetCard(scratchCardId);
+                    var card = LpBackend.Instance.GetCard(this.Intent.GetIntExtra("CARD_ID", -1));
                     if(card != null)
                     {
-                        var img = FindViewById<ImageView>(Resource.Id.validation_screen_card_image);
-                        img.Visibility = ViewStates.Gone;
+                        FindViewById<ImageView>(Resource.Id.validation_screen_card_image).Visibility = ViewStates.Gone;
 
                         LoadLPImage(_main, card.FrontsideImage, Consts.ImageTypesToLoad.BackgroundImage);
                     }
 
                     break;
 
-                case 2:
+                case Consts.ValidationCardType.DISCOUNT_CARD:
                     break;
 
 
@@ -203,19 +197,19 @@ namespace Frontend.Activities
         {
             switch (validationType)
             {
-                case 1:
+                case Consts.ValidationCardType.BONUS_CARD:
                 {
                     LpBackend.Instance.OnClickedDoneButtonOnBonusCardValidationScreen();
                     UserConfirmedExit();
                     break;
                 }
-                case 2:
+                case Consts.ValidationCardType.DISCOUNT_CARD:
                 {
                     LpBackend.Instance.OnClickedDoneButtonOnDiscountCardValidationScreen();
                     UserConfirmedExit();
                     break;
                 }
-                case 3:
+                case Consts.ValidationCardType.PRESENT:
                 {
                     // A menu present that is not bought with points and shows no QR is simply
                     // closed, with no confirmation sent to the backend; so is a card that was not
@@ -232,18 +226,18 @@ namespace Frontend.Activities
                     }
                     break;
                 }
-                case 4:
+                case Consts.ValidationCardType.PAY_WITH_POINTS:
                 {
                     LpBackend.Instance.OnClickedDoneButtonOnPayWithPointsCardValidationScreen();
                     break;
                 }
-                case 5:
+                case Consts.ValidationCardType.SHOW_QR_CODE_CARD:
                 {
                     LpBackend.Instance.OnClickedDoneButtonOnShowQRCodeCardValidationScreen();
                     UserConfirmedExit();
                     break;
                 }
-                case 6:
+                case Consts.ValidationCardType.SHOW_MARKET_QR_CODE:
                 {
                     Finish();
                     break;
