@@ -43,10 +43,9 @@ namespace Frontend.Activities.Delivery {
             _categoryHeader.Text = LpBackend.Instance.GetMenuCategory(categoryId).Description;
 
             _gridView.ItemClick += (sender, args) => {
-                var position = args.Position;
                 // Position indexes the list from the last refresh, so Elements must not be
                 // replaced between binding and the click.
-                LpBackend.Instance.OnClickedMenuItemOnDeliveryCategoryScreen(_adapter.Elements[position].Id);
+                LpBackend.Instance.OnClickedMenuItemOnDeliveryCategoryScreen(_adapter.Elements[args.Position].Id);
             };
 
             InitCartBar();
@@ -82,8 +81,7 @@ namespace Frontend.Activities.Delivery {
 
 
             public override void GetLatestDataFromBackend(int id) {
-                var cards = LpBackend.Instance.GetMenuCategory(id).MenuItems;
-                Elements = cards;
+                Elements = LpBackend.Instance.GetMenuCategory(id).MenuItems;
             }
 
             public override void ProceedWithElement(MenuCard element, NewDeliveryViewHolder viewHolder, int position) {
@@ -100,7 +98,7 @@ namespace Frontend.Activities.Delivery {
                 if (element.PreviewImage.IsLoaded() && element.PreviewImage.image != null) {
                     LoadBitmap(element.Id, element.Version, imageView, element.PreviewImage.image);
                 } else {
-                    ((ImageView)viewHolder.Views[Resource.Id.imgView]).SetImageDrawable(new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(128, 128, 128)));
+                    imageView.SetImageDrawable(new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(128, 128, 128)));
                 }
 
                 previewTextView.Text = element.PreviewText ?? "";
@@ -114,8 +112,7 @@ namespace Frontend.Activities.Delivery {
 
                 if (element.PriceVisible) {
                     bool moreThanOnePrice;
-                    var priceTextToShow = element.GetPriceTextToShow(out moreThanOnePrice);
-                    priceView.Text = priceTextToShow;
+                    priceView.Text = element.GetPriceTextToShow(out moreThanOnePrice);
                     priceInfoDelivery.Visibility = ViewStates.Visible;
                     discountBackView.Visibility = moreThanOnePrice ? ViewStates.Visible : ViewStates.Gone;
                 } else {

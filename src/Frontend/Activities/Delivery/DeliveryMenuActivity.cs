@@ -31,9 +31,7 @@ namespace Frontend.Activities.Delivery {
 
             // Opens the category through the backend, which leads to CategoryActivity for that id.
             _gridView.ItemClick += (sender, args) => {
-                var position = args.Position;
-                var category = _adapter.Elements[position];
-                LpBackend.Instance.OnClickedCategoryOnDeliveryMenuScreen(_adapter.Elements[position].Id);
+                LpBackend.Instance.OnClickedCategoryOnDeliveryMenuScreen(_adapter.Elements[args.Position].Id);
             };
             _menuTitle = FindViewById<TextView>(Resource.Id.menuTitle);
             _menuTitle.Text = LpBackend.Instance.Menu.Header;

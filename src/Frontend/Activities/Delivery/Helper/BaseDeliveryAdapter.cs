@@ -86,8 +86,7 @@ namespace Frontend.Activities.Delivery.Helper {
                 viewHolder = (NewDeliveryViewHolder) convertView.GetTag(Resource.Id.ViewHolderId);
             }
 
-            var element = _elements[position];
-            ProceedWithElement(element, viewHolder, position);
+            ProceedWithElement(_elements[position], viewHolder, position);
             return convertView;
         }
 
