@@ -33,7 +33,7 @@ namespace Frontend.Activities.Delivery {
         private TextView _amount;
         private TextView _itemPrice;
         private LinearLayout _itemsControlContainer;
-        private LinearLayout _itemsAddToChartContainer;
+        private LinearLayout _itemsAddToCartContainer;
         private ViewGroup _itemPriceContainer;
         private ImageView _itemPriceCoin;
 
@@ -42,14 +42,13 @@ namespace Frontend.Activities.Delivery {
             SetContentView(Resource.Layout.Delivery_Item);
             // A missing extra yields -1, which is passed straight to GetMenuItem; every later step
             // dereferences _menuItem, so the caller must supply a valid id.
-            var id = Intent.GetIntExtra("DELIVERY_MENU_ITEM_ID", -1);
-            _menuItem = LpBackend.Instance.GetMenuItem(id);
+            _menuItem = LpBackend.Instance.GetMenuItem(Intent.GetIntExtra("DELIVERY_MENU_ITEM_ID", -1));
 
             _itemPrice = FindViewById<TextView>(Resource.Id.deliveryItemPriceCurrency);
             _itemPriceCoin = FindViewById<ImageView>(Resource.Id.deliveryItemPriceCoin);
             _itemPriceContainer = FindViewById<ViewGroup>(Resource.Id.deliveryItemPriceContainer);
             _itemsControlContainer = FindViewById<LinearLayout>(Resource.Id.deliveryItemDeliveryControls);
-            _itemsAddToChartContainer = FindViewById<LinearLayout>(Resource.Id.deliveryItemDeliveryAddToCartContainer);
+            _itemsAddToCartContainer = FindViewById<LinearLayout>(Resource.Id.deliveryItemDeliveryAddToCartContainer);
             FindViewById<Button>(Resource.Id.deliveryItemAddToCart).Text = I18N.MENU_ITEM_ADD_TO_CART;
             FindViewById<Button>(Resource.Id.deliveryItemAddToCart).Click += (sender, args) => { LpBackend.Instance.OnClickedAddToCartButtonOnMenuItemScreen(_menuItem); };
 
@@ -83,7 +82,7 @@ namespace Frontend.Activities.Delivery {
                 _itemPrice.Text = (_menuItem.PriceWithCurrency ?? "");
             } else {
                 _itemsControlContainer.Visibility = ViewStates.Gone;
-                _itemsAddToChartContainer.Visibility = ViewStates.Gone;
+                _itemsAddToCartContainer.Visibility = ViewStates.Gone;
             }
             // Invisible keeps the price's layout space, while OnContentUpdated uses Gone for the
             // same flag, so the layout can shift after a content update.
@@ -118,12 +117,12 @@ namespace Frontend.Activities.Delivery {
         }
 
         public override void ShowDeliveryAddToCartControl() {
-            _itemsAddToChartContainer.Visibility = ViewStates.Visible;
+            _itemsAddToCartContainer.Visibility = ViewStates.Visible;
             _itemsControlContainer.Visibility = ViewStates.Gone;
         }
 
         public override void ShowDeliveryAddRemoveControl() {
-            _itemsAddToChartContainer.Visibility = ViewStates.Gone;
+            _itemsAddToCartContainer.Visibility = ViewStates.Gone;
             _itemsControlContainer.Visibility = ViewStates.Visible;
             _amount.Text = _menuItem.OrderCount.ToString();
         }
