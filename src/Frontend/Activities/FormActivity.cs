@@ -70,21 +70,21 @@ namespace Frontend.Activities
 				case QuestionType.Password:
 				case QuestionType.MutliLineEditText:
 				case QuestionType.Time:
-					var inputt = question.FindViewById<EditText> (Resource.Id.answerInput);
-					outState.PutString (questionId + "", inputt.Text);
+					var answerInput = question.FindViewById<EditText> (Resource.Id.answerInput);
+					outState.PutString (questionId + "", answerInput.Text);
 					break;
 				case QuestionType.Toggle:
-					var inputy = question.FindViewById<CheckBox> (Resource.Id.answerToggle);
+					var answerToggle = question.FindViewById<CheckBox> (Resource.Id.answerToggle);
 					// Stored as the literal "true"/"false" because the restore code compares
 					// against "true".
-					outState.PutString (questionId + "", inputy.Checked ? "true" : "false");
+					outState.PutString (questionId + "", answerToggle.Checked ? "true" : "false");
 					break;
 				case QuestionType.Combobox:
-					var input = question.FindViewById<Spinner> (Resource.Id.answerSpinner);
+					var answerSpinner = question.FindViewById<Spinner> (Resource.Id.answerSpinner);
 					// With no selection nothing is stored, so on restore the row falls back to the
 					// question's EnteredAnswer.
-					if (input.SelectedItem != null) {
-						outState.PutString (questionId + "", input.SelectedItem.ToString ());
+					if (answerSpinner.SelectedItem != null) {
+						outState.PutString (questionId + "", answerSpinner.SelectedItem.ToString ());
 					}
 					break;
 				}
@@ -212,7 +212,7 @@ namespace Frontend.Activities
 				newQuestionView.SetTag (Resource.Id.viewTagQuestionType, (int)question.Type);
 				newQuestionView.FindViewById<TextView> (Resource.Id.answerLabel).Text = question.Text;
 				newQuestionView.FindViewById<TextView> (Resource.Id.answerLabel).SetTextColor (Resources.GetColor (Resource.Color.dark_text));
-				int size = (int) Resources.GetDimensionPixelSize (Resource.Dimension.text_size_uber_small);
+				int size = Resources.GetDimensionPixelSize (Resource.Dimension.text_size_uber_small);
 				newQuestionView.FindViewById<TextView> (Resource.Id.answerLabel).SetTextSize (ComplexUnitType.Px, size);
 				var spinnerEditText = newQuestionView.FindViewById<Spinner> (Resource.Id.answerSpinner);
 				var answersInput = newQuestionView.FindViewById<EditText> (Resource.Id.answerInput);
@@ -469,8 +469,7 @@ namespace Frontend.Activities
                 // The pattern matches what OnDateSet writes. Lenient parsing also accepts unpadded
                 // values such as "5.3." followed by the year. Empty or other text yields null.
                 DateFormat format = new SimpleDateFormat("dd.MM.yyyy");
-                Java.Util.Date date = format.Parse(text);
-                return date;
+                return format.Parse(text);
             }
             catch (ParseException)
             {
@@ -520,8 +519,7 @@ namespace Frontend.Activities
                 // Lenient parsing also reads the unpadded text written by OnTimeSet, such as
                 // "9:5".
                 DateFormat format = new SimpleDateFormat("HH:mm");
-                Java.Util.Date date = format.Parse(text);
-                return date;
+                return format.Parse(text);
             }
             catch (ParseException)
             {
