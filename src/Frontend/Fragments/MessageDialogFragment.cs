@@ -44,7 +44,7 @@ namespace Frontend.Fragments
 
 		private long _messageId;
 
-		private String getSelectorAnswer;
+		private String _selectorAnswer;
 
 		/// <summary>
 		/// The posted dialogs equal the share ids the dialog checks, so their message id is a card id.
@@ -187,7 +187,7 @@ namespace Frontend.Fragments
 					// A list answer is stored before the message's OK handler runs, so the handler
 					// can read it.
 					alertDialogBuilder.SetItems (items.ToArray (), delegate(object sender, DialogClickEventArgs args) {
-						getSelectorAnswer = items[args.Which];
+						_selectorAnswer = items[args.Which];
 						_message.OkButtonClicked ();
 					});
 					break;
@@ -312,29 +312,25 @@ namespace Frontend.Fragments
 		/// backend; cancel and dismiss can both report the end.
 		/// </summary>
 		private Android.App.Dialog SetupListenersAndCreateDialog(AlertDialog.Builder alertDialogBuilder) {
-			var d = alertDialogBuilder.Create ();
+			var dialog = alertDialogBuilder.Create ();
 			if (_message == null) {
-				return d;
+				return dialog;
 			}
-			d.CancelEvent += delegate {
+			dialog.CancelEvent += delegate {
 				LpBackend.Instance.OnMessageEndShowing (_message.Id);
 			};
-			d.DismissEvent += delegate {
+			dialog.DismissEvent += delegate {
 				LpBackend.Instance.OnMessageEndShowing (_message.Id);
 			};
-			d.ShowEvent +=  delegate {
+			dialog.ShowEvent +=  delegate {
 				LpBackend.Instance.OnMessageStartShowing (_message.Id);
 			};
-			return d;
+			return dialog;
 		}
 
 		public override void OnResume ()
 		{
 			base.OnResume ();
-			var activity = SyvoTia.Context as FragmentActivity;
-			if (activity != null) {
-				var size = activity.SupportFragmentManager.BackStackEntryCount;
-			}
 			if (Arguments.GetInt ("DIALOG_ID_BUTTON") == DialogIdButton.ID_APP_REVIEW) {
 				((BaseActivity)Dialog.OwnerActivity).PreventQuitingOnMinimazeDailogIsShowingNow = true;
 			}
@@ -347,8 +343,8 @@ namespace Frontend.Fragments
 				// after a resume.
 				if (_message.LogicType == MessageLogicType.LeaveFeedbackAfterBonusCardValidation) {
 					var okButton = ((AlertDialog)Dialog).GetButton ((int)DialogButtonType.Positive);
-					RatingBar rb = Dialog.FindViewById<RatingBar> (Resource.Id.message_rate);
-					if(rb.Rating > 0){
+					RatingBar ratingBar = Dialog.FindViewById<RatingBar> (Resource.Id.message_rate);
+					if(ratingBar.Rating > 0){
 						okButton.Enabled = true;
 					} else {
 						okButton.Enabled = false;
@@ -425,7 +421,7 @@ namespace Frontend.Fragments
 
 		public string GetSelectorAnswer() {
 			try {	
-				return getSelectorAnswer;
+				return _selectorAnswer;
 			}
 			catch(Exception e){
 				return "";
