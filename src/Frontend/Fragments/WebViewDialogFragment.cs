@@ -170,8 +170,7 @@ namespace Frontend.Fragments
                     _webView.LoadUrl(FacebookAuth.AuthorizeUri().Replace("offline_access,publish_stream,", ""));
                     break;
                 case ActionType.TwPost:
-                    var tsi = new TwitterJavaScriptInterface(card,Dialog,View);
-                    _webView.AddJavascriptInterface(tsi, "HTMLOUT");
+                    _webView.AddJavascriptInterface(new TwitterJavaScriptInterface(card,Dialog,View), "HTMLOUT");
                     twitterAuth = new TwitterAuth();
                     var url = twitterAuth.GenerateAuthorizeUri();
                     if (null == url)
@@ -187,9 +186,8 @@ namespace Frontend.Fragments
                     _webView.LoadUrl(OdnoklassnikiAuth.AuthorizeUri);
                     break;
                 case ActionType.TripAdvPost:
-                    var lrt = LpBackend.Instance.GetCard(_cardId) as AddReviewTripadvisorCard;
-                    var tsi2 = new TripAdvisorJavaScriptInterface(lrt);
-                    _webView.AddJavascriptInterface(tsi2, "HTMLOUT");
+                    var reviewCard = LpBackend.Instance.GetCard(_cardId) as AddReviewTripadvisorCard;
+                    _webView.AddJavascriptInterface(new TripAdvisorJavaScriptInterface(reviewCard), "HTMLOUT");
                     _webView.LoadUrl(_url);
                     break;
                 case ActionType.FbLike:
@@ -385,7 +383,6 @@ namespace Frontend.Fragments
             private void Auth_navigatedOk(WebView webView)
             {
                 var url = webView.Url;
-                var message = new SocialMessage(_message, _url);
                 var card = LpBackend.Instance.GetCard(_cardId) as InviteFriendCard;
 
                 if (OdnoklassnikiAuth.ContainsCode(url) )
@@ -435,16 +432,16 @@ namespace Frontend.Fragments
 
     public class TripAdvisorJavaScriptInterface : Java.Lang.Object, Android.Util.IPrinter
     {
-        private AddReviewTripadvisorCard _lrt;
+        private AddReviewTripadvisorCard _card;
 
-        public TripAdvisorJavaScriptInterface(AddReviewTripadvisorCard lrt)
+        public TripAdvisorJavaScriptInterface(AddReviewTripadvisorCard card)
         {
-            _lrt = lrt;
+            _card = card;
         }
 
         public void Println(string html)
         {
-            LpBackend.Instance.OnHtmlLoadedOnAddReviewTripadvisorScreen(html,_lrt.Id);
+            LpBackend.Instance.OnHtmlLoadedOnAddReviewTripadvisorScreen(html,_card.Id);
         }
     }
 public class TwitterJavaScriptInterface : Java.Lang.Object, IPrinter
@@ -464,10 +461,9 @@ public class TwitterJavaScriptInterface : Java.Lang.Object, IPrinter
     }
     public void Println(string html)
     {
-        var s = html;
-        if (string.IsNullOrEmpty(s)) 
+        if (string.IsNullOrEmpty(html)) 
                 return;
-        var tryToGetAccessToken = TwitterAuth.GetAccessToken(s, _card);
+        var tryToGetAccessToken = TwitterAuth.GetAccessToken(html, _card);
         if (tryToGetAccessToken)
         {
             _dialog.Dismiss();
