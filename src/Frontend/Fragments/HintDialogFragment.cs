@@ -106,9 +106,9 @@ namespace Frontend.Fragments
             buttonNext.Text = I18N.NEXT;
 
             //calculate height and margins
-            var deviceHeight = LpBackend.Instance.PlatformConfiguration.GetScreenWidthPx();
+            var deviceWidth = LpBackend.Instance.PlatformConfiguration.GetScreenWidthPx();
             var marginPercent = 0.25;
-            var marginPixels = (int) (marginPercent*deviceHeight);
+            var marginPixels = (int) (marginPercent*deviceWidth);
             var navBarHeight = Resources.GetDimensionPixelSize(Resource.Dimension.navbar_height_android);
             var sectionHeaderHeight = LpBackend.Instance.PlatformConfiguration.GetParentSectionHeaderImageSize().Height;
 
@@ -139,7 +139,7 @@ namespace Frontend.Fragments
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.MainScreenBonusCard:
                     hint = Hint.GetHintByType(BackendLibrary.Backend.ModelFolder.HintType.MainScreenBonusCard);
 
-                    imageViewFirstHintBackground.SetBackgroundColor(new Color((int) Android.Graphics.Color.Transparent));
+                    imageViewFirstHintBackground.SetBackgroundColor(Color.Transparent);
                     // The transparent strip sits one margin down and is as tall as the nav bar
                     // plus the section header. The header group above fills exactly that margin,
                     // so the two stack without a gap.
@@ -220,7 +220,7 @@ namespace Frontend.Fragments
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.MainScreenFirstPresent:
                     hint = Hint.GetHintByType(BackendLibrary.Backend.ModelFolder.HintType.MainScreenFirstPresent);
 
-                    imageViewFirstHintBackground.SetBackgroundColor(new Color((int) Android.Graphics.Color.Transparent));
+                    imageViewFirstHintBackground.SetBackgroundColor(Color.Transparent);
                     // The strip is pushed down one extra nav bar plus section header height
                     // compared with the bonus card case. Example: 270 + 56 + 100 = 426 px. The
                     // header group is stretched to the same height so it still meets the strip.
@@ -371,7 +371,7 @@ namespace Frontend.Fragments
                 case (int)BackendLibrary.Backend.ModelFolder.HintType.MainScreenDoNotForgetBonusCard:
                     hint = Hint.GetHintByType(BackendLibrary.Backend.ModelFolder.HintType.MainScreenDoNotForgetBonusCard);
 
-                    imageViewFirstHintBackground.SetBackgroundColor(new Color((int) Android.Graphics.Color.Transparent));
+                    imageViewFirstHintBackground.SetBackgroundColor(Color.Transparent);
                     relativeLayoutImageViewFirstHint = new global::Android.Widget.RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, navBarHeight + sectionHeaderHeight);
                     relativeLayoutImageViewFirstHint.TopMargin = marginPixels;
                     imageViewFirstHintBackground.LayoutParameters = relativeLayoutImageViewFirstHint;
