@@ -101,8 +101,8 @@ namespace Frontend.Activities
 
 				// Clickable spans only react to taps when the TextView has a LinkMovementMethod.
 				// It is installed here only if the view allows links to be clicked.
-				IMovementMethod m = textview.MovementMethod;
-				if (m == null || !(m is LinkMovementMethod))
+				IMovementMethod movementMethod = textview.MovementMethod;
+				if (movementMethod == null || !(movementMethod is LinkMovementMethod))
 				{
 					if (textview.LinksClickable)
 					{

@@ -145,8 +145,7 @@ namespace Frontend.Activities
 		{
 			Account[] accounts = AccountManager.Get(this).GetAccounts();
 			// Account names are not always emails, so only names containing '@' are considered.
-			var result = accounts.Where(account => account.Name.Contains("@")).Select(account => account.Name).FirstOrDefault();			
-			return result;
+			return accounts.Where(account => account.Name.Contains("@")).Select(account => account.Name).FirstOrDefault();
 		}
 	}
 }

@@ -20,9 +20,8 @@ namespace Frontend.Activities
 			// A screen recreated from saved state already has its restored fragment.
 			if (bundle == null)
 			{
-				var bundle2 = Intent.Extras;
 				// All extras of the launching intent go to the fragment unchanged.
-				var fragment = Fragments.InviteFriendQrCodeFragment.NewInstance(bundle2);
+				var fragment = Fragments.InviteFriendQrCodeFragment.NewInstance(Intent.Extras);
 				var transaction = SupportFragmentManager.BeginTransaction();
 				transaction.Add(Resource.Id.show_qr_code_activity__fragment_container, fragment);
 				// CommitAllowingStateLoss means the commit won't throw if the state was already saved.
