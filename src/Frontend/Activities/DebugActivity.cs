@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Widget;
 using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder;
-using BackendLibrary.ModelFolder.Bonus.Discount;
 using BackendLibrary.Utils;
 using Convert = System.Convert;
 using String = System.String;

@@ -9,8 +9,6 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using BackendLibrary;
-using BackendLibrary.UiAbstraction;
-using BackendLibrary.UiAbstraction.InfoScreen;
 using BackendLibrary.Utils.i18n;
 using App=Android.App;
 

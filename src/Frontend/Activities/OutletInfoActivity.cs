@@ -15,7 +15,6 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using BackendLibrary;
-using BackendLibrary.Backend.JsonParser;
 using BackendLibrary.Backend.Logger;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;

@@ -9,8 +9,6 @@ using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
-using BackendLibrary.Backend.ModelFolder.Specifications;
-using BackendLibrary.Backend.ModelFolder.Specifications.Characteristics;
 using BackendLibrary.Utils.i18n;
 using Frontend.Helpers;
 

@@ -14,9 +14,7 @@ using Java.Net;
 using BackendLibrary;
 using BackendLibrary.Backend;
 using BackendLibrary.Backend.ModelFolder.Cards;
-using BackendLibrary.ModelFolder.DeliveryMenu;
 using BackendLibrary.Utils.i18n;
-using UtilsLibrary;
 using View = Android.Views.View;
 
 namespace Frontend.Activities.Delivery {
