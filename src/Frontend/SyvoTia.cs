@@ -1028,7 +1028,7 @@ namespace Frontend
 
         public IMessageWithPoints CreatePointsOnlyMessage(BackendLibrary.Backend.Utils.Messages.Message serverMessage)
         {
-            return SuperPointsDialogFragment.newInstance(serverMessage.Id);
+            return SuperPointsDialogFragment.NewInstance(serverMessage.Id);
         }
 
         public IMessageWithTextField CreateMessageWithTextField(BackendLibrary.Backend.Utils.Messages.Message message)

@@ -22,7 +22,7 @@ namespace Frontend.Fragments
 {
 	/// <summary>
 	/// Full-screen dialog showing the bonus points from a server message. Create it through
-	/// newInstance so MESSAGE_ID survives fragment recreation.
+	/// NewInstance so MESSAGE_ID survives fragment recreation.
 	/// </summary>
 	public class SuperPointsDialogFragment : DialogFragment, IMessageWithPoints
 	{
@@ -39,7 +39,7 @@ namespace Frontend.Fragments
 	    /// The id goes into Arguments rather than a field, so OnCreate can read it back after the
 	    /// system recreates the fragment.
 	    /// </summary>
-	    public static SuperPointsDialogFragment newInstance(long messageId)
+	    public static SuperPointsDialogFragment NewInstance(long messageId)
 	    {
            SuperPointsDialogFragment f = new SuperPointsDialogFragment();
 
