@@ -194,7 +194,7 @@ namespace Frontend.Helpers
                     var imageBytes = card.PreviewImage.image;
                     if (imageBytes != null)
                     {
-                        // Type 1 keeps card previews apart from section headers (type 2) in the
+                        // The Preview type keeps card previews apart from section headers (Section) in the
                         // shared cache even when ids match.
                         LoadBitmap(Consts.BitmapCacheType.Preview, card.Id, card.Version, holder.Icon, card.PreviewImage.image);
                         holder.Icon.Visibility = ViewStates.Visible;
