@@ -305,6 +305,13 @@ namespace Frontend
             intent.PutExtra("EXIT_APP_ON_CLOSING_ACTIVITY", !canGoBack);
             intent.PutExtra("APPLICATION_SCREEN_TYPE", (int)ApplicationScreenType.PersonalInformationScreen);
             Context.StartActivity(intent);
+
+            // The slideshow is finished once the form starts, so Back from the main screen that
+            // follows does not return to it.
+            if (Context is SlideshowActivity)
+            {
+                (Context as Activity).Finish();
+            }
         }
 
         public void ShowMainScreen()

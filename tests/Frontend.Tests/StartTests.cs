@@ -36,6 +36,11 @@ namespace Frontend.Tests
         private static void ReachMainScreen(AppSession app)
         {
             PassFirstLaunch(app);
+            CloseHintsAndWelcome(app);
+        }
+
+        private static void CloseHintsAndWelcome(AppSession app)
+        {
             app.WaitFor("\"Your card\"");
             app.Run("tap HintButtonNextText");
             app.WaitFor("\"Presents\"");
@@ -95,6 +100,12 @@ namespace Frontend.Tests
                 Assert.Contains("FormActivity", app.Screen);
                 Assert.Contains("Tell us about yourself and get a present.", app.Screen);
                 Assert.Contains("I agree that my answers are kept by Norvotec Coffee.", app.Screen);
+
+                // The form sent, the slideshow under it is gone: Back on the main screen leaves the app.
+                app.Run("tap answerToggle.2");
+                app.Run("tap singleButton");
+                CloseHintsAndWelcome(app);
+                Assert.Contains("host: app closed", app.Run("back"));
             }
         }
 
