@@ -236,10 +236,27 @@ namespace Frontend.Tests
                 app.Run("button Try again");
                 app.WaitFor("message_input", welcome);
                 app.Run("type message_input 123456");
+                // Where the phone must be confirmed, the result's OK opens the confirmation, whose messages still come.
+                lock (app.Server.Partner)
+                {
+                    app.Server.Partner.Data.Element("phone-confirmation").SetAttributeValue("required", true);
+                }
                 app.Run("button OK");
                 Assert.Contains("You got 50 points.", app.WaitFor("You got", welcome));
                 Assert.Equal(150, Client(app).Points);
                 Assert.Equal(50, friend.Points);
+                Assert.Contains("PhoneConfirmationEnterPhoneActivity", app.Run("button OK"));
+                if (!app.Transcript.ToString().Contains(welcome.Item1))
+                {
+                    app.WaitFor(welcome.Item1);
+                    app.Run("button OK");
+                }
+                app.Run("type phone_confirmation_screen__phone_edittext +79001234567");
+                app.Run("tap phone_confirmation_screen__get_code_button");
+                app.WaitFor("PhoneConfirmationEnterCodeActivity");
+                app.Run("type phone_confirmation_screen__code_edittext " + (Client(app).SmsCode == "1234" ? "4321" : "1234"));
+                app.Run("tap phone_confirmation_screen__continue_button");
+                Assert.Contains("Wrong code.", app.WaitFor("Wrong code."));
             }
         }
     }

@@ -40,13 +40,15 @@ namespace BackendLibrary.Backend.EngineFolder.Tasks
                 }
             }
             Engine.ScheduleSaveModelImmediately();
-            ApplicationMessage.CreateOkMessage(MessageLogicType.AskForPromoCode, response.ResultText);
-            // The code may be credited only to a confirmed phone.
+            // The code may be credited only to a confirmed phone: its screen opens from the result's OK.
             var phoneConfirmation = response.PhoneConfirmation;
-            if (phoneConfirmation != null && phoneConfirmation.IsRequired && !phoneConfirmation.IsConfirmed)
+            ApplicationMessage.CreateOkMessage(MessageLogicType.AskForPromoCode, response.ResultText, new Message.PositiveButtonClick(() =>
             {
-                LpBackend.Instance.Frontend.ShowPhoneConfirmationEnterPhoneScreen(phoneConfirmation.TextWhyConfirm);
-            }
+                if (phoneConfirmation != null && phoneConfirmation.IsRequired && !phoneConfirmation.IsConfirmed)
+                {
+                    LpBackend.Instance.Frontend.ShowPhoneConfirmationEnterPhoneScreen(phoneConfirmation.TextWhyConfirm);
+                }
+            }));
             Engine.ScheduleUberSync();
         }
 
