@@ -53,6 +53,19 @@ namespace Frontend.Tests
             }
         }
 
+        // On the enter-phone screen: asks the SMS code for a new number, enters a wrong one and returns the right one.
+        private static string EnterWrongSmsCode(AppSession app)
+        {
+            app.Run("type phone_confirmation_screen__phone_edittext +79001234567");
+            app.Run("tap phone_confirmation_screen__get_code_button");
+            app.WaitFor("PhoneConfirmationEnterCodeActivity");
+            string code = Client(app).SmsCode;
+            app.Run("type phone_confirmation_screen__code_edittext " + (code == "1234" ? "4321" : "1234"));
+            app.Run("tap phone_confirmation_screen__continue_button");
+            Assert.Contains("Wrong code.", app.WaitFor("Wrong code."));
+            return code;
+        }
+
         [Fact]
         public void InfoScreenShowsThePartnerAndChangesTheLanguage()
         {
@@ -202,13 +215,7 @@ namespace Frontend.Tests
                 app.Kill();
                 app.Launch();
                 Assert.Contains("phone_confirmation_screen__get_code_button Button \"GET CODE\" (disabled)", app.WaitFor("PhoneConfirmationEnterPhoneActivity"));
-                app.Run("type phone_confirmation_screen__phone_edittext +79001234567");
-                app.Run("tap phone_confirmation_screen__get_code_button");
-                app.WaitFor("PhoneConfirmationEnterCodeActivity");
-                string code = Client(app).SmsCode;
-                app.Run("type phone_confirmation_screen__code_edittext " + (code == "1234" ? "4321" : "1234"));
-                app.Run("tap phone_confirmation_screen__continue_button");
-                Assert.Contains("Wrong code.", app.WaitFor("Wrong code."));
+                string code = EnterWrongSmsCode(app);
                 app.Run("button Enter again");
                 app.Run("type phone_confirmation_screen__code_edittext " + code);
                 app.Run("tap phone_confirmation_screen__continue_button");
@@ -251,12 +258,7 @@ namespace Frontend.Tests
                     app.WaitFor(welcome.Item1);
                     app.Run("button OK");
                 }
-                app.Run("type phone_confirmation_screen__phone_edittext +79001234567");
-                app.Run("tap phone_confirmation_screen__get_code_button");
-                app.WaitFor("PhoneConfirmationEnterCodeActivity");
-                app.Run("type phone_confirmation_screen__code_edittext " + (Client(app).SmsCode == "1234" ? "4321" : "1234"));
-                app.Run("tap phone_confirmation_screen__continue_button");
-                Assert.Contains("Wrong code.", app.WaitFor("Wrong code."));
+                EnterWrongSmsCode(app);
             }
         }
     }
