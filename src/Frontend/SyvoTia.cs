@@ -306,9 +306,9 @@ namespace Frontend
             intent.PutExtra("APPLICATION_SCREEN_TYPE", (int)ApplicationScreenType.PersonalInformationScreen);
             Context.StartActivity(intent);
 
-            // The slideshow is finished once the form starts, so Back from the main screen that
-            // follows does not return to it.
-            if (Context is SlideshowActivity)
+            // The slideshow or the enter-code screen is finished once the form starts, so Back from
+            // the main screen that follows does not return to it.
+            if (Context is SlideshowActivity || Context is PhoneConfirmationEnterCodeActivity)
             {
                 (Context as Activity).Finish();
             }
@@ -1494,6 +1494,13 @@ namespace Frontend
                 intent.AddFlags(ActivityFlags.MultipleTask);
             }
             Context.StartActivity(intent);
+
+            // The slideshow is finished once the enter-phone screen starts from it, so Back there
+            // closes the app as it does when the start screen opens it.
+            if (Context is SlideshowActivity)
+            {
+                (Context as Activity).Finish();
+            }
         }
 
         public void ShowPhoneConfirmationEnterCodeScreen()

@@ -258,7 +258,16 @@ namespace Frontend.Tests
                     app.WaitFor(welcome.Item1);
                     app.Run("button OK");
                 }
-                EnterWrongSmsCode(app);
+                string code = EnterWrongSmsCode(app);
+                app.Run("button Enter again");
+                app.Run("type phone_confirmation_screen__code_edittext " + code);
+                app.Run("tap phone_confirmation_screen__continue_button");
+                app.WaitFor("FormActivity");
+                app.Run("tap answerToggle.2");
+                app.Run("tap singleButton");
+                app.WaitFor("MainScreenActivity");
+                // The slideshow and the confirmation screens are gone from under the main screen.
+                Assert.Contains("host: app closed", app.Run("back"));
             }
         }
     }
