@@ -53,8 +53,8 @@ namespace Frontend.Tests
             }
         }
 
-        // On the enter-phone screen: asks the SMS code for a new number, enters a wrong one and returns the right one.
-        private static string EnterWrongSmsCode(AppSession app)
+        // On the enter-phone screen: asks the SMS code for a new number, enters a wrong one, then the right one.
+        private static void EnterWrongThenRightSmsCode(AppSession app)
         {
             app.Run("type phone_confirmation_screen__phone_edittext +79001234567");
             app.Run("tap phone_confirmation_screen__get_code_button");
@@ -63,7 +63,9 @@ namespace Frontend.Tests
             app.Run("type phone_confirmation_screen__code_edittext " + (code == "1234" ? "4321" : "1234"));
             app.Run("tap phone_confirmation_screen__continue_button");
             Assert.Contains("Wrong code.", app.WaitFor("Wrong code."));
-            return code;
+            app.Run("button Enter again");
+            app.Run("type phone_confirmation_screen__code_edittext " + code);
+            app.Run("tap phone_confirmation_screen__continue_button");
         }
 
         [Fact]
@@ -215,10 +217,7 @@ namespace Frontend.Tests
                 app.Kill();
                 app.Launch();
                 Assert.Contains("phone_confirmation_screen__get_code_button Button \"GET CODE\" (disabled)", app.WaitFor("PhoneConfirmationEnterPhoneActivity"));
-                string code = EnterWrongSmsCode(app);
-                app.Run("button Enter again");
-                app.Run("type phone_confirmation_screen__code_edittext " + code);
-                app.Run("tap phone_confirmation_screen__continue_button");
+                EnterWrongThenRightSmsCode(app);
                 app.WaitFor("MainScreenActivity");
                 Assert.Contains("toast: Thank you, your phone is confirmed.", app.Transcript.ToString());
                 Assert.True(Client(app).PhoneConfirmed);
@@ -258,10 +257,7 @@ namespace Frontend.Tests
                     app.WaitFor(welcome.Item1);
                     app.Run("button OK");
                 }
-                string code = EnterWrongSmsCode(app);
-                app.Run("button Enter again");
-                app.Run("type phone_confirmation_screen__code_edittext " + code);
-                app.Run("tap phone_confirmation_screen__continue_button");
+                EnterWrongThenRightSmsCode(app);
                 app.WaitFor("FormActivity");
                 app.Run("tap answerToggle.2");
                 app.Run("tap singleButton");
